@@ -1,0 +1,18 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+
+
+    /// <summary>
+    /// Holds no state or behaviour beyond MenuObj.
+    /// </summary>
+    public class GameStartMenu : MenuObj
+    {
+        public GameStartMenu()
+        {
+        }
+    }
