@@ -65,7 +65,7 @@ class AnimFlower2 : AnimFlowerBase
             spriteSheet = new SpriteSheet(content.Load<Texture2D>("textures\\daisy_violet"));
         }
 
-        InitAnim((int)ANIMS.NORMAL, true, 2, 1, new Point(0, 0), 2, spriteSheet);
+        InitAnim((int)ANIMS.IDLE, true, 2, 1, new Point(0, 0), 2, spriteSheet);
     }
 
     public static void Launch(LevelController levelController, Vector2 startPos, Vector2 startDir)

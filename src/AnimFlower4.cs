@@ -24,9 +24,9 @@ class AnimFlower4 : AnimFlowerBase
 
 	public AnimFlower4() : base()
 	{
-		anims = new SpriteAnim[(int)FLOWER_ANIMS.MAX];
+		anims = new SpriteAnim[(int)ANIMS.MAX];
 		// This replaces the static AnimObj.spriteAnimShared each time a flower is constructed.
-		AnimObj.spriteAnimShared = new SpriteAnimShared[(int)FLOWER_ANIMS.MAX];
+		AnimObj.spriteAnimShared = new SpriteAnimShared[(int)ANIMS.MAX];
 
 		pointsAwarded = 1;
 		cellWidth = 59;
@@ -76,7 +76,7 @@ class AnimFlower4 : AnimFlowerBase
 			spriteSheet = new SpriteSheet(content.Load<Texture2D>(@"textures\flower_starbush"));
 		}
 
-		InitAnim((int)FLOWER_ANIMS.MOVE, true, 2, 1, new Point(0, 0), 2, spriteSheet);
+		InitAnim((int)ANIMS.IDLE, true, 2, 1, new Point(0, 0), 2, spriteSheet);
 	}
 
 	/// <summary>

@@ -14,6 +14,7 @@ public class AnimObj : FxObj
 	protected enum ANIMS
 	{
 		IDLE,
+		IDLE1,
 		IDLE2,
 		IDLE3,
 		MAX

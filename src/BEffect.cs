@@ -305,7 +305,7 @@ public class BEffect
         ResetGraphics(graphics, vertexBuffer);
         SetVerts(camPos, camZoom);
 
-        graphics.GraphicsDevice.SetVertexBuffers(vertexBuffer);
+        graphics.GraphicsDevice.SetVertexBuffer(vertexBuffer);
         basicEffect.Alpha = alpha;
         // The fields are read on every draw, so changes to alpha and color show on the next frame.
         basicEffect.DiffuseColor = color;

@@ -182,16 +182,17 @@ public class CaterFrontLeg : GameObj
     /// <summary>
     /// Takes the first free slot; when all partMax legs are in use the launch is dropped silently.
     /// </summary>
-    public static void Launch(LevelController levelController, Vector2 startPos)
+    public static CaterFrontLeg Launch(LevelController levelController, Vector2 startPos)
     {
         for (int i = 0; i < partList.Length; i++)
         {
             if (partList[i].IsDead() || partList[i].Deleted)
             {
                 partList[i].LaunchInternal(startPos, i);
-                break;
+                return partList[i];
             }
         }
+        return null;
     }
 
     

@@ -1,4 +1,3 @@
-using PointLib;
 
 /// <summary>
 /// Measures time between Stop calls; timeDiff is the milliseconds run since the previous Stop.

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using PointLib;
 using Microsoft.Xna.Framework.Audio;
 
 public class EChain1NewBaby : ChainController

@@ -66,7 +66,7 @@ public class GamePlayTime
     public void Load(BinaryReader sr)
     {
         bool end = false;
-        SaveLoad.ReadString(sr, out end);
+        SaveLoad.ReadString(sr, ref end);
         hours = SaveLoad.ReadIntInternational(sr);
         minutes = SaveLoad.ReadIntInternational(sr);
         seconds = SaveLoad.ReadIntInternational(sr);

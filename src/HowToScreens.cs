@@ -77,11 +77,11 @@ public class HowToScreens : PictureScreenObj
 
             // Holding the stick past the menu threshold repeats once currentStateTime exceeds
             // MenuObj.selectTime; resetting that time on each step sets the repeat rate.
-            if (ButtonPressed(pads[i].DPad.Right, oldPads[i].DPad.Right) || ButtonPressed(pads[i].Buttons.RightShoulder, oldPads[i].Buttons.RightShoulder) || (pads[i].ThumbSticks.Left.X > MenuObj.minStickMagMenu && currentStateTime > MenuObj.selectTime) || (pads[i].ThumbSticks.Left.X > MenuObj.minStickMagMenu && oldPads[i].ThumbSticks.Left.X <= MenuObj.minStickMagMenu) || (FrontMenu.keyboardPlayerIndex == (PlayerIndex)i && KeyPressed(game.currentKeyboardState.IsKeyDown(Keys.Right), game.lastKeyboardState.IsKeyDown(Keys.Right))))
+            if (ButtonPressed(pads[i].DPad.Right, oldPads[i].DPad.Right) || ButtonPressed(pads[i].Buttons.RightShoulder, oldPads[i].Buttons.RightShoulder) || (pads[i].ThumbSticks.Left.X > MenuObj.minStickMagMenu && currentStateTime > MenuObj.selectTime) || (pads[i].ThumbSticks.Left.X > MenuObj.minStickMagMenu && oldPads[i].ThumbSticks.Left.X <= MenuObj.minStickMagMenu) || (FrontMenu.keyboardPlayerIndex == i && KeyPressed(game.currentKeyboardState.IsKeyDown(Keys.Right), game.lastKeyboardState.IsKeyDown(Keys.Right))))
             {
                 next = true;
             }
-            else if (ButtonPressed(pads[i].Buttons.LeftShoulder, oldPads[i].Buttons.LeftShoulder) || ButtonPressed(pads[i].DPad.Left, oldPads[i].DPad.Left) || (pads[i].ThumbSticks.Left.X < -MenuObj.minStickMagMenu && currentStateTime > MenuObj.selectTime) || (pads[i].ThumbSticks.Left.X < -MenuObj.minStickMagMenu && oldPads[i].ThumbSticks.Left.X > -MenuObj.minStickMagMenu) || (FrontMenu.keyboardPlayerIndex == (PlayerIndex)i && KeyPressed(game.currentKeyboardState.IsKeyDown(Keys.Left), game.lastKeyboardState.IsKeyDown(Keys.Left))))
+            else if (ButtonPressed(pads[i].Buttons.LeftShoulder, oldPads[i].Buttons.LeftShoulder) || ButtonPressed(pads[i].DPad.Left, oldPads[i].DPad.Left) || (pads[i].ThumbSticks.Left.X < -MenuObj.minStickMagMenu && currentStateTime > MenuObj.selectTime) || (pads[i].ThumbSticks.Left.X < -MenuObj.minStickMagMenu && oldPads[i].ThumbSticks.Left.X > -MenuObj.minStickMagMenu) || (FrontMenu.keyboardPlayerIndex == i && KeyPressed(game.currentKeyboardState.IsKeyDown(Keys.Left), game.lastKeyboardState.IsKeyDown(Keys.Left))))
             {
                 prev = true;
             }

@@ -1416,7 +1416,7 @@ public class LevelController
                             DamageInfo.Setup(checkEnemy.DamageAmount, checkEnemy, checkEnemy.PlayerPadIndex);
                             if (!checkEnemy.CollisionDoesDamage)
                             {
-                                checkEnemy.HittingObj(checkBaby);
+                                checkEnemy.HittingObj(checkBaby, DamageInfo.damageInfo, checkBaby.PlayerPadIndex);
                             }
                             else
                             {
@@ -1476,7 +1476,7 @@ public class LevelController
                     {
                         if (checkBaby.CheckHitObj(checkPowerup))
                         {
-                            checkPowerup.HittingObj(checkBaby);
+                            checkPowerup.HittingObj(checkBaby, DamageInfo.damageInfo, checkBaby.PlayerPadIndex);
                             // A powerup or treat goes to the first baby that touches it and is not
                             // offered to the others.
                             break;
@@ -1501,7 +1501,7 @@ public class LevelController
                             // on.
                             if (checkBaby.CheckHitObjHead(checkScoreObj))
                             {
-                                checkScoreObj.HittingObj(checkBaby);
+                                checkScoreObj.HittingObj(checkBaby, DamageInfo.damageInfo, checkBaby.PlayerPadIndex);
                                 checkBaby.DoEat();
                                 int newPoints = (int)checkScoreObj.ScoreInt;
                                 PlayerPointsAwarded(checkBaby.PlayerPadIndex, checkScoreObj.Pos, (long)checkScoreObj.PointsAwardedLong, ref newPoints);

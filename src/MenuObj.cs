@@ -50,6 +50,7 @@ public class MenuObj : GameObj {
     /// One glow slot per index 0..2; DrawGlowSelector indexes these arrays directly, so an index
     /// above 2 throws.
     /// </summary>
+    public enum GLOWS { SELECTOR }
     public static Vector2[] glowPos = { Vector2.Zero, Vector2.Zero , Vector2.Zero };
     public static Vector2[] targetGlowPos = { Vector2.Zero, Vector2.Zero , Vector2.Zero };
     public static float[] glowTime = new float[3];

@@ -9,10 +9,6 @@ using Microsoft.Xna.Framework.Input;
 /// </summary>
 public class SpriteAnim
 {
-	/// <summary>
-	/// Not read by this class; instances take their starting frame time from
-	/// SpriteAnimShared.defaultTimePerFrame instead.
-	/// </summary>
 	public static float defaultTimePerFrame = 0.1f;
 
     public const int defaultFramesPerSecond = 10;
@@ -52,7 +48,7 @@ public class SpriteAnim
 	/// <summary>
 	/// Time in seconds that the animation plays per animation frame
 	/// </summary>
-	private float timePerFrame = SpriteAnimShared.defaultTimePerFrame;
+	private float timePerFrame = defaultTimePerFrame;
 
 	/// <summary>
 	/// Kept alongside playSpeed so Update can advance time by the magnitude while the sign alone
