@@ -145,6 +145,12 @@ public class CaterFrontLeg : GameObj
             animTimePerFrame);
     }
 
+    /// <summary>
+    /// Sheet rows of the low and mid walks; CaterBackLeg overrides them with its own rows.
+    /// </summary>
+    protected virtual int LowRow { get { return 0; } }
+    protected virtual int MidRow { get { return 2; } }
+
     public override void LoadContent(Microsoft.Xna.Framework.Content.ContentManager content, PorkGame newGame)
     {
         base.LoadContent(content, newGame);
@@ -154,17 +160,17 @@ public class CaterFrontLeg : GameObj
             spriteSheet = new SpriteSheet(content.Load<Texture2D>("textures\\caterLegs"));
         }
 
-        // The leg sheet is treated as 5 rows by 8 columns; low walk uses row 0, mid walk row 2 and
-        // the size change row 4.
+        // The leg sheet is treated as 5 rows by 8 columns; low walk uses row LowRow (0), mid walk
+        // row MidRow (2) and the size change row 4.
         int rowC = 5;
         int colC = 8;
 
         //                    newAnimIndex    newLooping rowEnd  columnEnd  startFrame    frames
-        InitAnim((int)ANIMS.IDLE_LOW,             true,       rowC, colC,   new Point(0, 0), 1);
-        InitAnim((int)ANIMS.IDLE_MID,            true,       rowC, colC,   new Point(0, 2), 1);
+        InitAnim((int)ANIMS.IDLE_LOW,             true,       rowC, colC,   new Point(0, LowRow), 1);
+        InitAnim((int)ANIMS.IDLE_MID,            true,       rowC, colC,   new Point(0, MidRow), 1);
 
-        InitAnim((int)ANIMS.WALK_LOW,             true,       rowC, colC,   new Point(0, 0), 5);
-        InitAnim((int)ANIMS.WALK_MID,            true,       rowC, colC,   new Point(0, 2), 5);
+        InitAnim((int)ANIMS.WALK_LOW,             true,       rowC, colC,   new Point(0, LowRow), 5);
+        InitAnim((int)ANIMS.WALK_MID,            true,       rowC, colC,   new Point(0, MidRow), 5);
 
         InitAnim((int)ANIMS.CHANGE_SIZE,         false ,       rowC, colC, new Point(0, 4), 2);
 
@@ -200,7 +206,7 @@ public class CaterFrontLeg : GameObj
     /// The pool slot index is kept so a leg can later offset its walk frame by its position in the
     /// body.
     /// </summary>
-    void LaunchInternal(Vector2 startPos, int newIndex)
+    protected void LaunchInternal(Vector2 startPos, int newIndex)
     {
         partIndex = newIndex;
 

@@ -10,7 +10,7 @@ public class TutorialDream : GameObj
 {
     const int animFramesPerSecond = 1;
     
-    enum ANIMS
+    protected enum ANIMS
     {
         IDLE = 0,
         MAX
@@ -74,10 +74,10 @@ public class TutorialDream : GameObj
         origin = new Vector2(cellWidth / 2, cellHeight / 2);
     }
     
-    void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames)
+    protected void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames, SpriteSheet useSpriteSheet)
     {
         anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex],
-            newAnimIndex, newLooping, spriteSheet, cellWidth, cellHeight, 1, rowEnd, columnEnd,
+            newAnimIndex, newLooping, useSpriteSheet, cellWidth, cellHeight, 1, rowEnd, columnEnd,
             startFrame, frames, animTimePerFrame);
     }
 
@@ -85,17 +85,25 @@ public class TutorialDream : GameObj
     {
         base.LoadContent(content, newGame);
 
+        LoadAnims(content);
+
+        // Starts hidden; nothing draws until Launch sets IDLE.
+        CurrentState = STATES.DEAD;
+    }        
+
+    /// <summary>
+    /// Loads the sheet and builds the IDLE anim. TitleName overrides this with its own sheet.
+    /// </summary>
+    protected virtual void LoadAnims(ContentManager content)
+    {
         if (spriteSheet == null)
         {
             spriteSheet = new SpriteSheet(content.Load<Texture2D>("textures\\tutorial_dream"));
         }
 
         // A looping grid of 2 rows by 3 columns, all six cells used.
-        InitAnim((int)ANIMS.IDLE, true, 2, 3, new Point(0,0), 6);
-
-        // Starts hidden; nothing draws until Launch sets IDLE.
-        CurrentState = STATES.DEAD;
-    }        
+        InitAnim((int)ANIMS.IDLE, true, 2, 3, new Point(0,0), 6, spriteSheet);
+    }
         
     public override bool IsDead()
     {
