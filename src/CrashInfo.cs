@@ -31,11 +31,31 @@ public class CrashDebugGame : Game
     public CrashDebugGame(System.Exception exception, CrashInfo newCrashInfo)
     {
         this.exception = exception;
+        DropClosedGameContexts();
         // Constructing the manager registers it with this Game as its graphics service; the
         // reference need not be kept.
         new GraphicsDeviceManager(this);
         Content.RootDirectory = "Content";
         this.crashInfo = newCrashInfo;
+    }
+
+    /// <summary>
+    /// MonoGame's DesktopGL defers deleting a disposed game's GL context to the next game's first
+    /// Present, when the old window and its display are gone, and that deletion crashes the
+    /// process. Dropping the stale handles lets a new game run after the first one in the same
+    /// process; the old contexts go with the process.
+    /// </summary>
+    public static void DropClosedGameContexts()
+    {
+        System.Reflection.FieldInfo pending = typeof(GraphicsDevice).GetField("_disposeContexts",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        if (pending != null)
+        {
+            lock (pending.GetValue(null))
+            {
+                ((System.Collections.IList)pending.GetValue(null)).Clear();
+            }
+        }
     }
 
     protected override void LoadContent()
