@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One PorkGame for the whole run, as the program makes one: the game's pools and sprite sheets
+/// are static, so they belong to the first game's graphics device. Frames run one at a time with
+/// keys held through MonoGame's own keyboard list, which SDL's key events fill in the program.
+/// The save file goes to a temporary folder through XDG_DATA_HOME.
+/// </summary>
+public sealed class GameFixture : IDisposable
+{
+    public static readonly string DataHome = Path.Combine(Path.GetTempPath(), "porkgame-tests-" + Environment.ProcessId, "data");
+    // The game joins its folder and file name with backslashes, so on Linux this is one file name.
+    public static readonly string SavePath = DataHome + "\\PorkerPillar\\PorkGameSave.mivenor";
+
+    public PorkGame Game;
+    List<Keys> keyboardKeys;
+
+    public GameFixture()
+    {
+        Directory.CreateDirectory(DataHome);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+        Game = new PorkGame();
+        // The game's platform hands its key list to Keyboard when it is made.
+        keyboardKeys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.True(WaitFor(() => TitleShown, 600), "the title screen never showed");
+    }
+
+    public bool TitleShown
+    {
+        get { return Game.FrontMenuAccess != null && Game.FrontMenuAccess.Active() && Game.ScoreMenuAccess.Inactive() && !Game.ActiveGameplay(); }
+    }
+
+    public LevelController Level
+    {
+        get { return Game.LevelControllerAccess; }
+    }
+
+    public void Frame(params Keys[] held)
+    {
+        keyboardKeys.Clear();
+        keyboardKeys.AddRange(held);
+        Game.RunOneFrame();
+    }
+
+    /// <summary>A new press: one frame with the key down, one with it up.</summary>
+    public void Press(Keys key)
+    {
+        Frame(key);
+        Frame();
+    }
+
+    public bool WaitFor(Func<bool> condition, int maxFrames, params Keys[] held)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++)
+        {
+            Frame(held);
+        }
+        return condition();
+    }
+
+    public void Dispose()
+    {
+        Game.Dispose();
+        Directory.Delete(Path.GetDirectoryName(DataHome), true);
+    }
+}
+
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<GameFixture>
+{
+}
