@@ -56,6 +56,32 @@ public sealed class GameFixture : IDisposable
         Frame();
     }
 
+    /// <summary>From the title screen, a new press of 1 starts a game.</summary>
+    public void StartGame()
+    {
+        Assert.True(TitleShown);
+        Press(Keys.D1);
+        Assert.True(WaitFor(() => Game.ActiveGameplay(), 60), "no game started");
+    }
+
+    /// <summary>
+    /// Ends a game in play the way the level's own quit does, then presses 1 on the high-score
+    /// table until the title screen is back, and lets the key go.
+    /// </summary>
+    public void ReturnToTitle()
+    {
+        if (Game.ActiveGameplay())
+        {
+            Level.SetGameOverExit();
+        }
+        for (int i = 0; i < 600 && !TitleShown; i++)
+        {
+            Frame(i % 2 == 0 ? new[] { Keys.D1 } : new Keys[0]);
+        }
+        Frame();
+        Assert.True(TitleShown, "the title screen did not come back");
+    }
+
     public bool WaitFor(Func<bool> condition, int maxFrames, params Keys[] held)
     {
         for (int i = 0; i < maxFrames && !condition(); i++)
