@@ -33,26 +33,13 @@ public class Gun
         }
     }
 
-    private Vector2 offset = Vector2.Zero;
     /// <summary>
-    /// Where shots leave relative to the owner; SmallFighter passes zero and aims from its own
-    /// position.
-    /// </summary>
-    public Vector2 Offset
-    {
-        get { return offset; }
-    }
-
-    /// <summary>
-    /// The two ints are kept for the callers' signature: SmallFighter, the only caller, passes 0
-    /// for both and nothing reads them, so the gun holds no state for them.
+    /// The offset and the two ints are kept for the caller's signature: SmallFighter, the only
+    /// caller, passes zeros, aims from its own position and reads none of them back.
     /// </summary>
     public Gun(float newRefireTime, Vector2 newOffset, int newGunType, int newGunLevel)
     {
         refireTime = newRefireTime;
-        offset = newOffset;
-        canFire = true;
-        refireTimer = 0.0f;
     }
 
     /// <summary>
