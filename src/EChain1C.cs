@@ -12,29 +12,28 @@ public class EChain1C : ChainController
     /// Both lanes hold ten slots consumed in step by their chain groups; -1 leaves a slot empty in
     /// that lane.
     /// </summary>
-    private int[] grouphigh = new int[]        {-1,-1,-1,2,-1,
+    private static int[] grouphigh = new int[]        {-1,-1,-1,2,-1,
                                                 5,4,-1,-1,-1};
-    private int[] groupbot = new int[]         {-1,0,0,-1,3,
+    private static int[] groupbot = new int[]         {-1,0,0,-1,3,
                                                 -1,-1,-1,1,1};
 
     public EChain1C(PorkGame newGame)
+        : this(newGame, groupbot, grouphigh)
+    {
+    }
+
+    /// <summary>
+    /// The bottom lane's group first, then the high lane's. EChain1D passes its own patterns.
+    /// </summary>
+    protected EChain1C(PorkGame newGame, int[] bottomPattern, int[] highPattern)
         : base(newGame)
     {
-
         int i = 0;
         launchers = new EnemyChainGroup[2];
 
-        launchers[i++] = new EnemyChainGroup(newGame, ref groupbot, bottomAttackPerc);
-        launchers[i++] = new EnemyChainGroup(newGame, ref grouphigh, highAttackPerc);
+        launchers[i++] = new EnemyChainGroup(newGame, ref bottomPattern, bottomAttackPerc);
+        launchers[i++] = new EnemyChainGroup(newGame, ref highPattern, highAttackPerc);
     }
-
-    public override void Reset()
-    {
-        base.Reset();
-
-    }
-
-    static float offsetRand = 0.03f;
 
 
     /// <summary>

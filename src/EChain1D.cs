@@ -4,60 +4,21 @@ using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
 /// More mines than EChain1C, in both lanes, with treats between them: each mine (4) follows its
-/// warning blip (5) in the slot before, in the same lane.
+/// warning blip (5) in the slot before, in the same lane. It launches and finishes as EChain1C.
 /// </summary>
-public class EChain1D : ChainController
+public class EChain1D : EChain1C
 {
     /// <summary>
     /// Both lanes hold ten slots consumed in step by their chain groups; -1 leaves a slot empty in
     /// that lane.
     /// </summary>
-    private int[] grouphigh = new int[]        {-1,1,-1,-1,5,
+    private static int[] grouphigh = new int[]        {-1,1,-1,-1,5,
                                                 4,-1,5,4,-1};
-    private int[] groupbot = new int[]         {-1,-1,5,4,-1,
+    private static int[] groupbot = new int[]         {-1,-1,5,4,-1,
                                                 0,0,-1,2,-1};
 
     public EChain1D(PorkGame newGame)
-        : base(newGame)
+        : base(newGame, groupbot, grouphigh)
     {
-
-        int i = 0;
-        launchers = new EnemyChainGroup[2];
-
-        launchers[i++] = new EnemyChainGroup(newGame, ref groupbot, bottomAttackPerc);
-        launchers[i++] = new EnemyChainGroup(newGame, ref grouphigh, highAttackPerc);
     }
-
-    public override void Reset()
-    {
-        base.Reset();
-
-    }
-
-    static float offsetRand = 0.03f;
-
-
-    /// <summary>
-    /// The chain ends on the frame both chain groups finish, with no extra end wait.
-    /// </summary>
-    public override void Update(FrameTime frameTime)
-    {
-        int countFinished = 0;
-        for (int i = 0; i < launchers.Length; i++)
-        {
-            launchers[i].Update(frameTime);
-            if (launchers[i].FinishedLaunches())
-            {
-                countFinished++;
-            }
-        }
-
-        if (countFinished >= launchers.Length)
-        {
-            emittersFinished = true;
-        }
-
-    }
-
-
 }
