@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+[Collection("Game")]
+public class CaterpillarTests
+{
+    readonly GameFixture fixture;
+
+    public CaterpillarTests(GameFixture fixture)
+    {
+        this.fixture = fixture;
+    }
+
+    // Nothing public shows a leg's state or animation, and FloorChunk1 is internal to the game.
+    static readonly FieldInfo legState = typeof(CaterFrontLeg).GetField("currentState", BindingFlags.NonPublic | BindingFlags.Instance);
+    static readonly FieldInfo currentAnim = typeof(GameObj).GetField("currentAnim", BindingFlags.NonPublic | BindingFlags.Instance);
+    static readonly Type floorChunk1 = typeof(PorkGame).Assembly.GetType("FloorChunk1", true);
+
+    /// <summary>State, leg-sheet row (139 px cells, 1 px apart) and frame count of the leg's animation.</summary>
+    static string Leg(CaterFrontLeg leg)
+    {
+        SpriteAnim anim = (SpriteAnim)currentAnim.GetValue(leg);
+        return legState.GetValue(leg) + " row " + anim.SharedData.SrcRect(0).Y / 140 + " frames " + anim.NumFrames;
+    }
+
+    static int StripWidth
+    {
+        get { return (int)floorChunk1.GetField("cellWidthStatic").GetValue(null); }
+    }
+
+    static Dictionary<GameObj, float> LiveStrips()
+    {
+        return ((Array)floorChunk1.GetField("enemyList").GetValue(null)).Cast<GameObj>()
+            .Where(s => !s.Deleted && !s.IsDead()).ToDictionary(s => s, s => s.Pos.X);
+    }
+
+    /// <summary>
+    /// Runs frames with keys held until done, checking on every frame that the live strips cover
+    /// the screen and that, while the level scrolls, each moved left or wrapped round to the right.
+    /// </summary>
+    bool Run(Func<bool> done, int maxFrames, params Keys[] held)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+        {
+            Dictionary<GameObj, float> before = LiveStrips();
+            bool scrolling = LevelController.scrollSpeed > 0;
+            fixture.Frame(held);
+            Dictionary<GameObj, float> after = LiveStrips();
+            Assert.Equal(before.Keys.OrderBy(s => s.id), after.Keys.OrderBy(s => s.id));
+            foreach (GameObj strip in after.Keys)
+            {
+                bool movedLeft = scrolling ? after[strip] < before[strip] : after[strip] <= before[strip];
+                Assert.True(movedLeft || after[strip] > before[strip] + 640, "a strip did not move left: " + before[strip] + " to " + after[strip]);
+            }
+            float[] xs = after.Values.OrderBy(x => x).ToArray();
+            Assert.True(xs.First() - StripWidth / 2f <= 0 && xs.Last() + StripWidth / 2f >= 640, "the strips leave an edge of the screen bare");
+            Assert.True(xs.Zip(xs.Skip(1), (a, b) => b - a).All(gap => gap <= StripWidth + 0.01f), "gap between strips: " + string.Join(", ", xs));
+        }
+        return done();
+    }
+
+    [Fact]
+    public void NumberKeysLiftTheirSegmentOnWalkingLegsOverTheScrollingFloorStrips()
+    {
+        fixture.StartGame();
+        try
+        {
+            // The level lays the nearest strip side by side, one strip width apart, across the screen.
+            float[] start = LiveStrips().Values.OrderBy(x => x).ToArray();
+            Assert.Equal(183, StripWidth);
+            Assert.All(start.Zip(start.Skip(1), (a, b) => b - a), gap => Assert.Equal(StripWidth, gap));
+            Assert.True(start.First() - StripWidth / 2f <= 0 && start.Last() + StripWidth / 2f >= 640, string.Join(", ", start));
+
+            // A let-go segment drops to the low walk only while the level scrolls (it idles when still).
+            Assert.True(Run(() => LevelController.scrollSpeedTarget > 0 && LevelController.scrollSpeed == LevelController.scrollSpeedTarget, 60), "the level never came up to speed");
+
+            float rest = fixture.Level.CaterpillarAccess.bodyDefaultPosY;
+            Keys[] keys = { Keys.D1, Keys.D2, Keys.D3, Keys.D4, Keys.D5 };
+            for (int k = 0; k < keys.Length; k++)
+            {
+                CaterMiddle segment = CaterMiddle.partList[1 + k * Caterpillar.partCountInGroup];
+                CaterFrontLeg front = CaterFrontLeg.partList[k];
+                CaterBackLeg back = CaterBackLeg.partList[k];
+                Assert.True(segment.hasLegs);
+
+                Assert.True(Run(() => segment.Pos.Y == rest - 80 && Leg(front).StartsWith("WALKING_MID") && Leg(back).StartsWith("WALKING_MID"), 40, keys[k]),
+                    keys[k] + ": segment at " + segment.Pos.Y + ", legs " + Leg(front) + " / " + Leg(back));
+                // Front legs walk on rows 0 and 2 of the leg sheet, back legs on rows 1 and 3.
+                Assert.Equal("WALKING_MID row 2 frames 5", Leg(front));
+                Assert.Equal("WALKING_MID row 3 frames 5", Leg(back));
+                // No other segment's legs grow.
+                for (int other = 0; other < keys.Length; other++)
+                {
+                    if (other != k)
+                    {
+                        Assert.DoesNotContain(legState.GetValue(CaterFrontLeg.partList[other]).ToString(), new[] { "WALKING_MID", "CHANGE_SIZE_UP" });
+                        Assert.DoesNotContain(legState.GetValue(CaterBackLeg.partList[other]).ToString(), new[] { "WALKING_MID", "CHANGE_SIZE_UP" });
+                    }
+                }
+
+                Assert.True(Run(() => segment.Pos.Y == rest && Leg(front).StartsWith("WALKING_LOW") && Leg(back).StartsWith("WALKING_LOW"), 40),
+                    keys[k] + " let go: segment at " + segment.Pos.Y + ", legs " + Leg(front) + " / " + Leg(back));
+                Assert.Equal("WALKING_LOW row 0 frames 5", Leg(front));
+                Assert.Equal("WALKING_LOW row 1 frames 5", Leg(back));
+            }
+        }
+        finally
+        {
+            fixture.ReturnToTitle();
+        }
+    }
+}
