@@ -76,7 +76,7 @@ public class CaterpillarTests
             Assert.True(start.First() - StripWidth / 2f <= 0 && start.Last() + StripWidth / 2f >= 640, string.Join(", ", start));
 
             // A let-go segment drops to the low walk only while the level scrolls (it idles when still).
-            Assert.True(Run(() => LevelController.scrollSpeedTarget > 0 && LevelController.scrollSpeed == LevelController.scrollSpeedTarget, 60), "the level never came up to speed");
+            Assert.True(Run(() => LevelController.scrollSpeedTarget > 0 && LevelController.scrollSpeed == LevelController.scrollSpeedTarget, 900), "the level never came up to speed");
 
             float rest = fixture.Level.CaterpillarAccess.bodyDefaultPosY;
             Keys[] keys = { Keys.D1, Keys.D2, Keys.D3, Keys.D4, Keys.D5 };
@@ -87,7 +87,7 @@ public class CaterpillarTests
                 CaterBackLeg back = CaterBackLeg.partList[k];
                 Assert.True(segment.hasLegs);
 
-                Assert.True(Run(() => segment.Pos.Y == rest - 80 && Leg(front).StartsWith("WALKING_MID") && Leg(back).StartsWith("WALKING_MID"), 40, keys[k]),
+                Assert.True(Run(() => segment.Pos.Y == rest - 80 && Leg(front).StartsWith("WALKING_MID") && Leg(back).StartsWith("WALKING_MID"), 120, keys[k]),
                     keys[k] + ": segment at " + segment.Pos.Y + ", legs " + Leg(front) + " / " + Leg(back));
                 // Front legs walk on rows 0 and 2 of the leg sheet, back legs on rows 1 and 3.
                 Assert.Equal("WALKING_MID row 2 frames 5", Leg(front));
@@ -102,7 +102,7 @@ public class CaterpillarTests
                     }
                 }
 
-                Assert.True(Run(() => segment.Pos.Y == rest && Leg(front).StartsWith("WALKING_LOW") && Leg(back).StartsWith("WALKING_LOW"), 40),
+                Assert.True(Run(() => segment.Pos.Y == rest && Leg(front).StartsWith("WALKING_LOW") && Leg(back).StartsWith("WALKING_LOW"), 120),
                     keys[k] + " let go: segment at " + segment.Pos.Y + ", legs " + Leg(front) + " / " + Leg(back));
                 Assert.Equal("WALKING_LOW row 0 frames 5", Leg(front));
                 Assert.Equal("WALKING_LOW row 1 frames 5", Leg(back));

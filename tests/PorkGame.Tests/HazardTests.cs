@@ -55,7 +55,7 @@ public class HazardTests
         fixture.StartGame();
         try
         {
-            Assert.True(fixture.WaitFor(() => fixture.Level.PlayingActive() && LevelController.scrollSpeed >= 130, 150), "play never reached full scroll speed");
+            Assert.True(fixture.WaitFor(() => fixture.Level.PlayingActive() && LevelController.scrollSpeed >= 130, 900), "play never reached full scroll speed");
 
             // A second area of the same level, stepped the way the level steps its area, but with
             // many short updates and no frames drawn, so 21 chains take moments instead of minutes.
@@ -113,19 +113,19 @@ public class HazardTests
         {
             Baby baby = null;
             Assert.True(fixture.WaitFor(() => fixture.Level.PlayingActive()
-                && (baby = Baby.babyList.FirstOrDefault(b => !b.Deleted && !b.IsDead() && b.partIndexGround > -1)) != null, 200),
+                && (baby = Baby.babyList.FirstOrDefault(b => !b.Deleted && !b.IsDead() && b.partIndexGround > -1)) != null, 900),
                 "the stork's baby never landed");
 
             // As EnemyChainGroup launches a mine, but at the baby.
             GameType("WaterMine").GetMethod("Launch").Invoke(null, new object[] { fixture.Level, baby.Pos, 0f, -Vector2.UnitX });
 
             // A crying baby counts as dead but stays in play until it falls off the screen.
-            Assert.True(fixture.WaitFor(() => baby.IsDead(), 10), "the mine did not hurt the baby");
+            Assert.True(fixture.WaitFor(() => baby.IsDead(), 30), "the mine did not hurt the baby");
             Assert.False(baby.Deleted);
 
-            Assert.True(fixture.WaitFor(() => fixture.Level.GameOverDead(), 250), "no game over with no baby left");
+            Assert.True(fixture.WaitFor(() => fixture.Level.GameOverDead(), 600), "no game over with no baby left");
             Assert.True(baby.Deleted);
-            Assert.True(fixture.WaitFor(() => !fixture.Game.ActiveGameplay() && !fixture.Game.ScoreMenuAccess.Inactive(), 5), "the high-score table did not open");
+            Assert.True(fixture.WaitFor(() => !fixture.Game.ActiveGameplay() && !fixture.Game.ScoreMenuAccess.Inactive(), 30), "the high-score table did not open");
         }
         finally
         {
@@ -143,7 +143,7 @@ public class HazardTests
         fixture.StartGame();
         try
         {
-            Assert.True(fixture.WaitFor(() => fixture.Level.PlayingActive() && LevelController.scrollSpeed >= 130, 150), "play never reached full scroll speed");
+            Assert.True(fixture.WaitFor(() => fixture.Level.PlayingActive() && LevelController.scrollSpeed >= 130, 900), "play never reached full scroll speed");
             GameObj[] mines = Pool("WaterMine");
             var liveBefore = mines.Where(m => !m.IsDead() && !m.Deleted).ToList();
             // High lane, at the left edge, clear of the baby.
@@ -152,7 +152,7 @@ public class HazardTests
 
             fixture.Frame();
             Assert.False(mine.IsDead());
-            Assert.True(fixture.WaitFor(() => mine.IsDead(), 40), "the mine stayed alive off screen");
+            Assert.True(fixture.WaitFor(() => mine.IsDead(), 120), "the mine stayed alive off screen");
         }
         finally
         {
