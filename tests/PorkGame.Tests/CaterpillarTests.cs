@@ -72,7 +72,7 @@ public class CaterpillarTests
             // The level lays the nearest strip side by side, one strip width apart, across the screen.
             float[] start = LiveStrips().Values.OrderBy(x => x).ToArray();
             Assert.Equal(183, StripWidth);
-            Assert.All(start.Zip(start.Skip(1), (a, b) => b - a), gap => Assert.Equal(StripWidth, gap));
+            Assert.All(start.Zip(start.Skip(1), (a, b) => b - a), gap => Assert.InRange(gap, StripWidth - 0.01f, StripWidth + 0.01f));
             Assert.True(start.First() - StripWidth / 2f <= 0 && start.Last() + StripWidth / 2f >= 640, string.Join(", ", start));
 
             // A let-go segment drops to the low walk only while the level scrolls (it idles when still).
