@@ -80,8 +80,8 @@ class AnimFlowerBase : AnimObj
 
 				pos		+= vel * frameTime.GetStep();
 
-				// insideScreen flips on the first big-screen test that returns true, and the next
-				// true result deletes the flower.
+				// insideScreen flips once the flower is within the big screen, and leaving it then
+				// deletes the flower.
 				if ( insideScreen )
 				{
 					if ( OutsideScreenTestBig( pos ) )
@@ -89,7 +89,7 @@ class AnimFlowerBase : AnimObj
 						Deleted				= true;
 					}
 				}
-				else if ( OutsideScreenTestBig( pos ) )
+				else if ( !OutsideScreenTestBig( pos ) )
 				{
 					insideScreen		= true;
 				}

@@ -281,7 +281,7 @@ public class AwardsMenu : PictureScreenObj
 			Color AwardColor = awardsReceived[selectionIndex] ? Color.White : offColor;
 			PlayAnim((int)selectionIndex, playSpeed);
 			currentAnim.Draw(batch, Pos, angle, origin, Scale, new Color(
-						(float)AwardColor.R, (float)AwardColor.G, (float)AwardColor.B, Alpha));
+						AwardColor.R / 255f, AwardColor.G / 255f, AwardColor.B / 255f, Alpha));
 		}
 		else
 		{
@@ -291,7 +291,7 @@ public class AwardsMenu : PictureScreenObj
 				Color AwardColor = awardsReceived[oldIndex] ? Color.White : offColor;
 				PlayAnim((int)oldIndex, playSpeed);
 				currentAnim.Draw(batch, Pos, angle, origin, Scale, new Color(
-							(float)AwardColor.R, (float)AwardColor.G, (float)AwardColor.B,
+							AwardColor.R / 255f, AwardColor.G / 255f, AwardColor.B / 255f,
 							Alpha * (fadeTime - currentImageTime) / fadeTime));
 			}
 			
@@ -301,7 +301,7 @@ public class AwardsMenu : PictureScreenObj
 				Color AwardColor = awardsReceived[selectionIndex] ? Color.White : offColor;
 				PlayAnim((int)selectionIndex, playSpeed);
 				currentAnim.Draw(batch, Pos, angle, origin, Scale, new Color(
-							(float)AwardColor.R, (float)AwardColor.G, (float)AwardColor.B, 
+							AwardColor.R / 255f, AwardColor.G / 255f, AwardColor.B / 255f, 
 							Alpha * (currentImageTime / fadeTime)));
 			}
 		}
@@ -508,7 +508,7 @@ public class AwardsMenu : PictureScreenObj
 		Vector2 awardScale = awardsReceived[FrameIndex] ? TextScaleBig : TextScale;
 		PlayAnim((int)FrameIndex, playSpeed);
 		currentAnim.Draw(batch, TextDrawPos, angle, origin, awardScale, new Color(
-							(float)awardColor.R, (float)awardColor.G, (float)awardColor.B,
+							awardColor.R / 255f, awardColor.G / 255f, awardColor.B / 255f,
 							alpha));
 	}
 

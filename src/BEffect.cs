@@ -296,14 +296,15 @@ public class BEffect
     public static void ResetGraphics(GraphicsDeviceManager graphics, VertexBuffer buffer)
     {
         // Culling is off, so the quad shows whichever way its triangles wind.
-        graphics.GraphicsDevice.RasterizerState.CullMode = CullMode.None;
+        graphics.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
         graphics.GraphicsDevice.SetVertexBuffer(buffer);
     }
 
     public void Draw(GraphicsDeviceManager graphics, Vector2 camPos, float camZoom)
     {
-        ResetGraphics(graphics, vertexBuffer);
+        // The buffer is filled before it is bound, since a buffer set on the device takes no data.
         SetVerts(camPos, camZoom);
+        ResetGraphics(graphics, vertexBuffer);
 
         graphics.GraphicsDevice.SetVertexBuffer(vertexBuffer);
         basicEffect.Alpha = alpha;

@@ -586,10 +586,9 @@ public class Baby : GameObj
                     diffToStartX = (pos.X - Caterpillar.verletPoints[i - 1].X) / startEnd.X;
                 }
                 float diffToStartXAdj = (pos.X - Caterpillar.verletPoints[i - 1].X) / startEnd.X;
-                // The surface sits collSizeYCater units above the segment line. Because the offset
-                // from the start of the segment is added to the end point's Y, the interpolated
-                // height is shifted by the full rise of the segment.
-                float yAtX = (startEnd.Y * diffToStartXAdj) + Caterpillar.verletPoints[i].Y - collSizeYCater;
+                // The surface sits collSizeYCater units above the segment line, interpolated from
+                // the segment's start point.
+                float yAtX = (startEnd.Y * diffToStartXAdj) + Caterpillar.verletPoints[i - 1].Y - collSizeYCater;
 
                 if (pos.Y > yAtX)
                 {
@@ -902,7 +901,7 @@ public class Baby : GameObj
                     PorkGame.debugDraw.DrawRect(boundingRect.min, boundingRect.max, new Vector3(1f, 0f, 0f));
                     PorkGame.debugDraw.DrawRect(boundingRectHead.min, boundingRectHead.max, Vector3.Zero);
 
-                    Color drawColor = new Color((float)color.R, (float)color.G, (float)color.B, alpha);
+                    Color drawColor = new Color(color.R / 255f, color.G / 255f, color.B / 255f, alpha);
                     Vector2 bodyPos = this.Pos;
                     bodyPos = MathHelp.RoundVector2(this.Pos);
                     // The body is drawn first so the bobbing head lands on top. Positions are

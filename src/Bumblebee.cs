@@ -287,6 +287,9 @@ class Bumblebee : Enemy
                 scale = new Vector2(1 + scaleMod);
                 // Velocity was set to straight down at 250 when this state was entered.
                 pos += vel * frameTime.GetStep();
+                // A dive that leaves the screen frees the bee's slot, as in IDLE.
+                if (OutsideScreenTestBig(pos))
+                    Deleted = true;
                 break;
 
             case STATES.FLASH:

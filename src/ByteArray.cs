@@ -33,7 +33,7 @@ public class ByteArray
         System.Console.WriteLine("br.BaseStream.Length MAKES THIS OBSOLETE!");
 
         FileStream fstreamIn = new FileStream(fnamePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-        BinaryReader br = new BinaryReader(fstreamIn);
+        using BinaryReader br = new BinaryReader(fstreamIn);
 
         bool foundEOF = false;
         string tempRead = SaveLoad.ReadString(br,ref foundEOF);

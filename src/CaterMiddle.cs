@@ -358,6 +358,8 @@ public class CaterMiddle : CaterPart
         vel = Vector2.Zero;
         acc = Vector2.Zero;
         health = healthMax;
+        // A segment that died raised starts again at launch height.
+        addYPos = midYPos;
 
         // The bounding box is set now so collisions are right before the first Update.
         boundingRect.FindBoundingRect(pos + collOfs, collSizeX, collSizeY);

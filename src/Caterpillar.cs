@@ -378,7 +378,7 @@ public class Caterpillar : GameObj
                 tempPart.backTint = groupColors[currentGroup];
                 
                 // Update the index (alow for us to find it again)
-                tempPart.PartIndex = (currentGroup * groupCount) + currentPart;
+                tempPart.PartIndex = (currentGroup * partCountInGroup) + currentPart;
                     
                 // Launch legs...
                 if (currentPart == 1)

@@ -254,6 +254,7 @@ class CloudIntro : Enemy
 		color					= Color.White;
 
 		Deleted					= false;
+		insideScreen			= false;
 
 		// Spawns two cell widths above the given point, that is 198 units for a 99 cell.
 		Pos						= startPos + new Vector2( 0.0f, -2f * cellWidth );
@@ -297,7 +298,7 @@ class CloudIntro : Enemy
 						Deleted				= true;
 					}
 				}
-				else if ( OutsideScreenTestBig( pos ) )
+				else if ( !OutsideScreenTestBig( pos ) )
 				{
 					insideScreen		= true;
 				}

@@ -114,7 +114,7 @@ public class DebugDraw
     {
         // A line needs two free slots, so the pair is written only when both fit. When the buffer
         // is full, further lines are silently dropped until ResetDraw.
-        if (currentPoints < (maxPoints - 2))
+        if (currentPoints <= (maxPoints - 2))
         {
             points[currentPoints].Position.X = start.X;
             points[currentPoints].Position.Y = start.Y;
@@ -271,7 +271,7 @@ public class DebugDraw
 
     public void DrawRect(Vector2 start, Vector2 endPos, Vector3 drawColor)
     {
-        DrawRectInternal(start, endPos, drawColor, 0);
+        DrawRectInternal(start, endPos, drawColor, 3);
     }
 
     public void DrawScreenRect(Vector2 start, float xHalfSize, float yHalfSize, float angle, Vector3 drawColor)
@@ -341,7 +341,7 @@ public class DebugDraw
         // The radial lines drawn at both ends make the arc render as a pie slice outline.
         DrawLine(point, prevPoint, drawColor);
 
-        for (int i = 1; i < numPoints; i++, curAng += step)
+        for (int i = 1; i <= numPoints; i++, curAng += step)
         {
             Vector2 curPoint = new Vector2((float)(radius * Math.Cos(curAng)) + point.X, (float)(radius * Math.Sin(curAng)) + point.Y);
             DrawLine(prevPoint, curPoint, drawColor);

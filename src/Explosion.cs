@@ -92,9 +92,9 @@ public class Explosion : FxObj
 
     public virtual void LaunchInternal(Vector2 startPos,float startAngle, Vector2 startDir)
     {
-        // The origin depends on the current scale, so scale must be set before launching. Scale 2
-        // with a 64-pixel cell gives (64, 64).
-        origin = new Vector2(0.5f * scale.X * cellWidth, 0.5f * scale.Y * cellWidth);
+        // The origin is the cell centre in texels; Draw applies the scale. A 64-pixel cell gives
+        // (32, 32).
+        origin = new Vector2(0.5f * cellWidth, 0.5f * cellWidth);
 
         Pos = startPos;
         // Random rotation in [0, 2π) on every launch.

@@ -98,7 +98,7 @@ class FloorChunkBase : AnimObj
 				
 				if ( currentAnim != null )
 				{
-					Color useColor = new Color( (float)color.R, (float)color.G, (float)color.B, alpha );
+					Color useColor = new Color( color.R / 255f, color.G / 255f, color.B / 255f, alpha );
 
 					currentAnim.Draw(	batch,
 										MathHelp.RoundVector2(   Pos ),

@@ -107,9 +107,9 @@ public class ChunksObj : FxObj
             float startAngle, Vector2 startDir, Vector2 newScale, bool newIsSpark)
     {
         Scale = newScale;
-        // The origin is scaled by scale and uses cellWidth for both axes, which matches InitAnim
-        // building square cells from cellWidth.
-        origin = new Vector2(0.5f * scale.X * cellWidth, 0.5f * scale.Y * cellWidth);
+        // The origin is the cell centre in texels, using cellWidth for both axes, which matches
+        // InitAnim building square cells from cellWidth. Draw applies the scale.
+        origin = new Vector2(0.5f * cellWidth, 0.5f * cellWidth);
         Pos = startPos;
         angle = (float)(2 * game.Rand.NextDouble() * Math.PI);
         isSpark = newIsSpark;

@@ -512,7 +512,7 @@ public class LevelArea
             {
                 int totalReady = 0;
                 GamePadState[] lastGamePadStates = game.lastGamePadStates; GamePadState[] currentGamePadStates = game.currentGamePadStates;
-                for (int i = 0; i < currentGamePadStates.Length; i++)
+                for (int i = 0; i < game.LevelControllerAccess.PlayerCount; i++)
                 {
                     // A pad counts while Shoot is merely held, but the keyboard player must press
                     // Enter or A fresh, so a key held from the game does not confirm alone.
@@ -529,8 +529,7 @@ public class LevelArea
                         totalReady++;
                     }
                 }
-                // All active players must be ready; the loop runs over all pad slots, so a ready
-                // mark on a slot past PlayerCount also adds to the total.
+                // All active players must be ready; pads past PlayerCount are not players.
                 if (totalReady == game.LevelControllerAccess.PlayerCount)
                 {
                     CurrentState = STATES.FINISHED_WRAPUP;
@@ -687,7 +686,7 @@ public class LevelArea
             else
             {
                 Vector2 scaleNewProceed = new Vector2(0.3f, 0.25f);
-                // Draws the string last set above, which is the player's name.
+                drawStr = proceedStr + Baby.controlConfig.buttonShoot + proceedStrEnd;
                 MenuObj.DrawString(batch, game.spriteFontBitmap, drawStr, textPos - scaleNewProceed.X * game.spriteFont.MeasureString(drawStr), scaleNewProceed, drawColor);
             }
         }
@@ -924,7 +923,7 @@ public class LevelArea
     {
         // Reuses the colour DrawGroundReg last computed, since groundColor is static and updated
         // only there.
-        Color drawColor = new Color(groundColor.R, groundColor.G, groundColor.B, fade);
+        Color drawColor = new Color(groundColor.R / 255f, groundColor.G / 255f, groundColor.B / 255f, fade);
         groundLayer.Draw(batch, drawColor);
         for (int i = 0; i < groundLayers.Length; i++)
         {
@@ -933,7 +932,7 @@ public class LevelArea
 
         if (cloudLayer != null)
         {
-            drawColor = new Color(groundColor.R, groundColor.G, groundColor.B, fade * cloudAlpha);
+            drawColor = new Color(groundColor.R / 255f, groundColor.G / 255f, groundColor.B / 255f, fade * cloudAlpha);
             cloudLayer.Draw(batch, drawColor);
         }
         if (extraLayer != null)
@@ -963,7 +962,7 @@ public class LevelArea
 
         if (cloudLayer != null)
         {
-            cloudLayer.Draw(batch, new Color(groundColor.R, groundColor.G, groundColor.B, cloudAlpha));
+            cloudLayer.Draw(batch, new Color(groundColor.R / 255f, groundColor.G / 255f, groundColor.B / 255f, cloudAlpha));
         }
         if (extraLayer != null)
         {

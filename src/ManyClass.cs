@@ -167,6 +167,7 @@ public class LoopingCues
                     if ((cues[i] == null) || (!cues[i].IsPlaying))
                     {
                         cues[i] = parent.PlaySoundFull(cueName);
+                        if (i > cueIndex) cueIndex = i;
                         break;
                     }
                 }
@@ -174,8 +175,8 @@ public class LoopingCues
     }
 
     /// <summary>
-    /// Stops at cueIndex and steps back one; since cueIndex starts at -1, this does nothing until
-    /// it is raised.
+    /// Stops at cueIndex and steps back one. NewSound raises cueIndex to the highest slot it has
+    /// filled, so calls down to -1 stop every cue; with none started this does nothing.
     /// </summary>
     public void DeleteSound()
     {

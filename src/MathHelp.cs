@@ -221,6 +221,8 @@ public static class MathHelp
 		ang2 = ang2 < (double)Math.PI ? ang2 + (double)MathHelper.TwoPi : ang2;
 		
 		double angDiff = Math.Abs(ang1 - ang2);
+		// The lift only moves the seam to pi, so a difference past half a turn is taken the short way.
+		if (angDiff > Math.PI) angDiff = MathHelper.TwoPi - angDiff;
 		
 		return (float)angDiff;
 	}

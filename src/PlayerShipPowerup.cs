@@ -182,11 +182,11 @@ public class PlayerShipPowerup : Powerup
         Pos = startPos;
         if (float.IsNaN(startDir.X) || float.IsNaN(startDir.Y))
         {
-            pos += Vector2.Zero;
+            startDir = Vector2.Zero;
         }
         angle = startAngle;
-        // A zero direction cannot be normalized, so the powerup drops straight down (+Y) at
-        // moveSpeed instead.
+        // A zero or not-a-number direction cannot be normalized, so the powerup drops straight
+        // down (+Y) at moveSpeed instead.
         if (startDir == Vector2.Zero)
         {
             vel = moveSpeed * Vector2.UnitY;

@@ -706,13 +706,16 @@ public class PorkGame : Microsoft.Xna.Framework.Game
         // Update input states
         currentKeyboardState = Keyboard.GetState();
 
-        // Alt+Enter switches full screen each frame the keys are held, and positions are reset to
-        // match the new screen.
-        bool altPress = (Keyboard.GetState().IsKeyDown(Keys.LeftAlt) || Keyboard.GetState().IsKeyDown(Keys.RightAlt)) && Keyboard.GetState().IsKeyDown(Keys.Enter);
+        // Alt+Enter switches full screen once per new press of Enter, and positions are reset to
+        // match the new screen once the level exists.
+        bool altPress = (Keyboard.GetState().IsKeyDown(Keys.LeftAlt) || Keyboard.GetState().IsKeyDown(Keys.RightAlt)) && NewKeyPressed(Keys.Enter);
         if (altPress)
         {
             graphics.ToggleFullScreen();
-            levelController.ResetToInitialPositions(camera);
+            if (levelController != null)
+            {
+                levelController.ResetToInitialPositions(camera);
+            }
         }
 
         for (int statesLoop = 0; statesLoop < currentGamePadStatesRaw.Length; statesLoop++)
@@ -1119,9 +1122,8 @@ public class PorkGame : Microsoft.Xna.Framework.Game
         if (File.Exists(gameSavePath))
         {
             System.Console.WriteLine("load game data " + gameSavePath);
-            // The stream is closed only after a successful read; an exception inside
-            // LoadGameDataInternal leaves it open.
-            FileStream fsr = new FileStream(gameSavePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            // The stream is closed when the read ends, also when LoadGameDataInternal throws.
+            using FileStream fsr = new FileStream(gameSavePath, FileMode.Open, FileAccess.Read, FileShare.Read);
             gameConsole.ShowString = "Loading" + gameSavePath;
             LoadGameDataInternal(fsr);
             fsr.Close();

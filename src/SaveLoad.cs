@@ -16,25 +16,21 @@ public class SaveLoad {
     public static char trueChar = 'T';
 
     /// <summary>
-    /// Drops only the first carriage return byte; the new array is exactly one byte shorter, so any
-    /// later '\r' bytes stay in the output.
+    /// Drops every carriage return byte; the new array is shorter by their count.
     /// </summary>
     private static byte[] RemoveSlashR(byte[] oldInfo) {
-        bool foundRetorn = false;
+        int foundRetorn = 0;
         for (int i = 0; i < oldInfo.Length; ++i) {
             if (oldInfo[i] == slashR) {
-                foundRetorn = true;
+                foundRetorn++;
             }
         }
 
-        if (foundRetorn) {
-            byte[] newInfo = new byte[oldInfo.Length - 1];
+        if (foundRetorn > 0) {
+            byte[] newInfo = new byte[oldInfo.Length - foundRetorn];
             int count = 0;
-            foundRetorn = false;
             for (int i = 0; i < oldInfo.Length; ++i) {
-                if (oldInfo[i] == slashR && !foundRetorn) {
-                    foundRetorn = true;
-                } else {
+                if (oldInfo[i] != slashR) {
                     newInfo[count] = oldInfo[i];
                     count++;
                 }
@@ -210,9 +206,9 @@ public class SaveLoad {
             if (!eLetter && charArray[i] == 'E') {
                 eLetter = true;
                 eLocation = i;
-            } else if (eLetter) {
+            } else if (eLetter && charArray[i] != '+') {
                 // floatChar holds three characters, so an exponent longer than three characters
-                // (sign included) overflows the array.
+                // (a minus sign included; a plus sign is skipped) overflows the array.
                 floatChar[fIndex] = charArray[i];
                 fIndex++;
             }
@@ -358,6 +354,10 @@ public class SaveLoad {
                 break;
             }
             if (readChars[index] == slashR) {
+                // Skips the '\n' of a "\r\n" pair, as ReadBytesAsString does.
+                if (sr.arrayIndex < sr.maxBytes && sr.array[sr.arrayIndex] == '\n') {
+                    sr.arrayIndex++;
+                }
                 break;
             }
             index++;

@@ -116,9 +116,9 @@ public class SpriteAnim
 		}
 		else
 		{
-			// Reverse playback compares against the old frame mirrored from the end, e.g. 8
-			// frames, old 5 gives 3, so checkFrame 4 with current 4 or more is true.
-			if (currentFrameValue >= checkFrame && (sharedData.NumFrames - oldFrameValue) < checkFrame)
+			// Reverse crossing: true on the update that moved from above checkFrame to at or below
+			// it, e.g. old 4, current 3, check 3.
+			if (currentFrameValue <= checkFrame && oldFrameValue > checkFrame)
 			{
 				return true;
 			}
@@ -370,9 +370,8 @@ public class SpriteAnim
     /// <param name="animOfs"></param>
     public void DrawOfs(SpriteBatch batch, Vector2 pos, float rotation, Vector2 origin, Vector2 scale, Color color, int animOfs)
     {
-        // Wraps forward offsets, e.g. frame 6 + 3 of 8 draws frame 1; a negative sum gives a
-        // negative remainder in C#.
-        int drawFrame = (CurrentFrame + animOfs) % NumFrames;
+        // Wraps both ways, e.g. frame 6 + 3 of 8 draws frame 1 and frame 1 - 3 draws frame 6.
+        int drawFrame = ((CurrentFrame + animOfs) % NumFrames + NumFrames) % NumFrames;
         sharedData.Draw(batch, drawFrame, pos, rotation, origin, scale, color, SpriteEffects.None);
     }
 

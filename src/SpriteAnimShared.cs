@@ -106,8 +106,8 @@ public class SpriteAnimShared
             int x = xIndex * (frameWidth + padding);
             int y = yIndex * (frameHeight + padding);
             // Wraps rows that run past the last grid row back to the top, so a run that starts
-            // late on the sheet stays on the texture.
-            y = y % fullLayoutHeight;
+            // late on the sheet stays on the texture. Each row takes its padding, the last one too.
+            y = y % (fullLayoutHeight + padding);
             sheet.AddSourceSprite(currentDictIndex, new Rectangle(x, y, frameWidth, frameHeight));            
             // Keys stay unique only while the counter never resets, so a second load of the same
             // object adds fresh entries and does not replace the old ones.

@@ -45,6 +45,7 @@ public class SunBody : GameObj
                 case STATES.IDLE:
                     {
                         PlayAnim((int)ANIMS.IDLE, playSpeed);
+                        playAnimDir = 1;
                         break;
                     }
                 default:

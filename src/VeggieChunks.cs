@@ -110,8 +110,8 @@ public class VeggieChunks : ChunksObj
         veggieType = newVeggieType;
 
         Scale = newScale;
-        // The origin is half the scaled cell on both axes; a scale of 0.5 gives (9.75, 9.75).
-        origin = new Vector2(0.5f * scale.X * cellWidth, 0.5f * scale.Y * cellWidth);
+        // The origin is the cell centre in texels; Draw applies the scale.
+        origin = new Vector2(0.5f * cellWidth, 0.5f * cellWidth);
         
         Pos = startPos;
         // Each chunk starts at a random angle in [0, 2π).

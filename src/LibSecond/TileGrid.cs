@@ -498,9 +498,9 @@ namespace LibSecond
 
         public void ModScale(float spin, float scaleTime)
         {
-            for (int i = visibleTiles.Left; i < visibleTiles.Right; i++)
+            for (int i = visibleTiles.Left; i <= visibleTiles.Right; i++)
             {
-                for (int j = visibleTiles.Top; j < visibleTiles.Bottom; j++)
+                for (int j = visibleTiles.Top; j <= visibleTiles.Bottom; j++)
                 {
                     // Overrides the random scale of every non-empty tile with one shared pulse
                     // between 0.44 and 0.56, so all tiles pulse together; e.g. scaleTime 0 gives

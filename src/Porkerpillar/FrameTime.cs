@@ -146,6 +146,7 @@ namespace Porkerpillar
             {
                 slowMoActive = true;
                 superSlowMoActive = true;
+                zeroSpeedActive = false;
                 speedMod = superSlowMoStart;
                 return true;
             } else return false;

@@ -251,13 +251,12 @@ namespace Porkerpillar
                 // Search downward to see if any of the scores at this point down are equal.
                 // If so, use the one with the top ship rank.
                 int j = curRank;
-                // The two shipMax comparisons contradict each other, so this loop never changes
-                // curRank.
+                // A tie with fewer ships is placed beneath the new entry.
                 for (; j > 0; j--)
                 {
                     if (highScores[j].score == newScore)
                     {
-                        if (highScores[j].shipMax < newShips && highScores[j].shipMax >= newShips)
+                        if (highScores[j].shipMax < newShips)
                         {
                             curRank = j;
                             break;
@@ -617,9 +616,8 @@ namespace Porkerpillar
                                 backSelected = true;
                             }
                         }
-                        // This assignment discards the B, Back and Escape result gathered above,
-                        // so only AnyValidNumberKey decides whether to exit.
-                        backSelected = AnyValidNumberKey();
+                        // B, Back, Escape or a number key exits.
+                        backSelected = backSelected || AnyValidNumberKey();
 
                         if (backSelected == true)
                         {
@@ -767,9 +765,9 @@ namespace Porkerpillar
                             }
                         }
 
-                        // The Up flag is still set here, so an Up press also moves the group back
-                        // by one, and the block below moves it forward again. The net group stays
-                        // the same.
+                        // The Up flag is cleared here, so an Up press pages back and does not also
+                        // move the group and reset the page to 0.
+                        backSelected = false;
                         if (backSelected == true)
                         {
                             if (currentStateTime > minWaitTime && currentState == STATES.ACTIVE)
