@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -69,6 +70,9 @@ public class CaterpillarTests
         fixture.StartGame();
         try
         {
+            // Fifteen parts, three to a group, numbered along the body.
+            Assert.Equal(Enumerable.Range(0, 15), CaterMiddle.partList.Select(p => p.PartIndex).OrderBy(i => i));
+
             // The level lays the nearest strip side by side, one strip width apart, across the screen.
             float[] start = LiveStrips().Values.OrderBy(x => x).ToArray();
             Assert.Equal(183, StripWidth);
@@ -107,6 +111,95 @@ public class CaterpillarTests
                 Assert.Equal("WALKING_LOW row 0 frames 5", Leg(front));
                 Assert.Equal("WALKING_LOW row 1 frames 5", Leg(back));
             }
+        }
+        finally
+        {
+            fixture.ReturnToTitle();
+        }
+    }
+    static bool Landed()
+    {
+        return Baby.babyList.Any(b => !b.Deleted && !b.IsDead() && b.partIndexGround > -1);
+    }
+
+    [Fact]
+    public void ASegmentLeftRaisedByTheLastGameStartsTheNextAtRest()
+    {
+        CaterMiddle segment = CaterMiddle.partList[1];
+        fixture.StartGame();
+        float rest = fixture.Level.CaterpillarAccess.bodyDefaultPosY;
+        try
+        {
+            Assert.True(fixture.WaitFor(Landed, 900), "the stork's baby never landed");
+            Assert.True(fixture.WaitFor(() => segment.Pos.Y == rest - 80, 120, Keys.D1), "1 did not lift its segment");
+            fixture.Level.SetGameOverExit();
+        }
+        finally
+        {
+            fixture.ReturnToTitle();
+        }
+
+        fixture.StartGame();
+        try
+        {
+            // With no key held the woken body walks at its launch height.
+            for (int i = 0; i < 900 && !Landed(); i++)
+            {
+                fixture.Frame();
+                Assert.Equal(rest, segment.Pos.Y);
+            }
+            Assert.True(Landed(), "the stork's baby never landed");
+        }
+        finally
+        {
+            fixture.ReturnToTitle();
+        }
+    }
+
+    [Fact]
+    public void ABabySitsOnTheSlopeOfTheSegmentUnderIt()
+    {
+        fixture.StartGame();
+        try
+        {
+            // A segment rising 20 to the right, with the baby sunk into it halfway along.
+            Vector2[] points = Caterpillar.verletPoints;
+            Vector2[] saved = (Vector2[])points.Clone();
+            int k = points.Length / 2;
+            Vector2 start = points[k - 1];
+            points[k].Y = start.Y - 20;
+            Baby baby = Baby.babyList[0];
+            baby.Pos = new Vector2((start.X + points[k].X) / 2, start.Y);
+            baby.CaterpillarCollision(1 / 60f);
+            saved.CopyTo(points, 0);
+
+            int surfaceAbove = (int)typeof(Baby).GetField("collSizeYCater", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Equal(start.Y - 10 - surfaceAbove, baby.Pos.Y, 3);
+        }
+        finally
+        {
+            fixture.ReturnToTitle();
+        }
+    }
+
+    [Fact]
+    public void AFlowerLaunchedPastTheRightEdgeWaitsToScrollIn()
+    {
+        fixture.StartGame();
+        try
+        {
+            Type flowerType = typeof(PorkGame).Assembly.GetType("AnimFlower1", true);
+            GameObj[] flowers = ((Array)flowerType.GetField("enemyList").GetValue(null)).Cast<GameObj>().ToArray();
+            // A free slot, as a flower that scrolled off leaves one.
+            flowers[0].Deleted = true;
+            fixture.Frame();
+            flowerType.GetMethod("Launch").Invoke(null, new object[] { fixture.Level, new Vector2(2000, 360), -Vector2.UnitX });
+            GameObj flower = flowers.Single(f => !f.Deleted && f.Pos.X > 2000);
+            for (int i = 0; i < 5; i++)
+            {
+                fixture.Frame();
+            }
+            Assert.False(flower.Deleted);
         }
         finally
         {

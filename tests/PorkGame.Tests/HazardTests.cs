@@ -160,6 +160,34 @@ public class HazardTests
         }
     }
 
+    /// <summary>
+    /// A bee left of a baby hovers, rises and dives straight down; a dive past the bottom edge must
+    /// give its slot back. The explosions a bee leaves turn about their cell's centre at any scale.
+    /// </summary>
+    [Fact]
+    public void ABeeThatDivesPastTheBottomFreesItsSlot()
+    {
+        fixture.StartGame();
+        try
+        {
+            Assert.True(fixture.WaitFor(() => Baby.babyList.Any(b => !b.Deleted && !b.IsDead() && b.partIndexGround > -1), 900), "the stork's baby never landed");
+            GameObj[] bees = Pool("Bumblebee");
+            var liveBefore = bees.Where(b => !b.IsDead() && !b.Deleted).ToList();
+            GameType("Bumblebee").GetMethod("Launch").Invoke(null, new object[] { fixture.Level, new Vector2(20, 50), 0f, Vector2.Zero });
+            GameObj bee = bees.Single(b => !b.IsDead() && !b.Deleted && !liveBefore.Contains(b));
+            Assert.True(fixture.WaitFor(() => bee.Deleted, 900), "the diving bee kept its slot at " + bee.Pos);
+
+            SmallExplosion explosion = SmallExplosion.fxList.First(f => f.IsDead() || f.Deleted);
+            explosion.Scale = new Vector2(2);
+            SmallExplosion.Launch(fixture.Level, new Vector2(320, 200), 0, Vector2.Zero);
+            Assert.Equal(new Vector2(31.5f), explosion.Origin);
+        }
+        finally
+        {
+            fixture.ReturnToTitle();
+        }
+    }
+
     [Fact]
     public void GunDoesNotFireAgainBeforeItsRefireTime()
     {

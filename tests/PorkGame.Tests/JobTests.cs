@@ -167,6 +167,24 @@ public class JobTests
     }
 
     [Fact]
+    public void SaveTextReadsBackWithWindowsLineEndsAndSignedExponentsAndWritesNone()
+    {
+        byte[] lines = Encoding.ASCII.GetBytes("12\r\n1.5E+20\r\nF\r\n");
+        var buffer = new ByteArray(lines.Length);
+        lines.CopyTo(buffer.array, 0);
+        Assert.Equal(12, SaveLoad.ReadInt(buffer));
+        Assert.InRange(SaveLoad.ReadFloat(buffer), 1.49e20f, 1.51e20f);
+        Assert.False(SaveLoad.ReadBool(buffer));
+
+        string path = Path.Combine(GameFixture.DataHome, "lines.txt");
+        using (FileStream file = File.Create(path))
+        {
+            SaveLoad.AddTextLine(file, "a\r\nb\r\nc");
+        }
+        Assert.Equal("a\nb\nc\n", File.ReadAllText(path));
+    }
+
+    [Fact]
     public void ErrorEscapingTheGameOpensCrashScreen()
     {
         // Only one game runs in this process, so the real program runs as a child.

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 [Collection("Game")]
@@ -51,6 +52,26 @@ public class ScoreTableTests
             fixture.StartGame();
             Assert.NotSame(written, fixture.Game.LocalScores);
             Assert.Equal(expected, Rows(Table()));
+        }
+        finally
+        {
+            fixture.ReturnToTitle();
+        }
+    }
+
+    [Fact]
+    public void BLeavesTheHighScoreTableForTheTitle()
+    {
+        fixture.StartGame();
+        fixture.Level.SetGameOverExit();
+        try
+        {
+            Assert.True(fixture.WaitFor(() => !fixture.Game.ActiveGameplay() && !fixture.Game.ScoreMenuAccess.Inactive(), 120), "the high-score table did not open");
+            for (int i = 0; i < 300 && !fixture.TitleShown; i++)
+            {
+                fixture.Frame(i % 2 == 0 ? new[] { Keys.B } : new Keys[0]);
+            }
+            Assert.True(fixture.TitleShown, "B did not leave the table");
         }
         finally
         {
