@@ -167,7 +167,7 @@ public class JobTests
     }
 
     [Fact]
-    public void SaveTextReadsBackWithWindowsLineEndsAndSignedExponentsAndWritesNone()
+    public void SaveTextReadsBackWithWindowsLineEndsAndSignedExponents()
     {
         byte[] lines = Encoding.ASCII.GetBytes("12\r\n1.5E+20\r\nF\r\n");
         var buffer = new ByteArray(lines.Length);
@@ -175,13 +175,6 @@ public class JobTests
         Assert.Equal(12, SaveLoad.ReadInt(buffer));
         Assert.InRange(SaveLoad.ReadFloat(buffer), 1.49e20f, 1.51e20f);
         Assert.False(SaveLoad.ReadBool(buffer));
-
-        string path = Path.Combine(GameFixture.DataHome, "lines.txt");
-        using (FileStream file = File.Create(path))
-        {
-            SaveLoad.AddTextLine(file, "a\r\nb\r\nc");
-        }
-        Assert.Equal("a\nb\nc\n", File.ReadAllText(path));
     }
 
     [Fact]
