@@ -117,11 +117,6 @@ public class CaterpillarTests
             fixture.ReturnToTitle();
         }
     }
-    static bool Landed()
-    {
-        return Baby.babyList.Any(b => !b.Deleted && !b.IsDead() && b.partIndexGround > -1);
-    }
-
     [Fact]
     public void ASegmentLeftRaisedByTheLastGameStartsTheNextAtRest()
     {
@@ -130,7 +125,7 @@ public class CaterpillarTests
         float rest = fixture.Level.CaterpillarAccess.bodyDefaultPosY;
         try
         {
-            Assert.True(fixture.WaitFor(Landed, 900), "the stork's baby never landed");
+            Assert.True(fixture.WaitFor(() => fixture.LandedBaby != null, 900), "the stork's baby never landed");
             Assert.True(fixture.WaitFor(() => segment.Pos.Y == rest - 80, 120, Keys.D1), "1 did not lift its segment");
             fixture.Level.SetGameOverExit();
         }
@@ -143,12 +138,12 @@ public class CaterpillarTests
         try
         {
             // With no key held the woken body walks at its launch height.
-            for (int i = 0; i < 900 && !Landed(); i++)
+            for (int i = 0; i < 900 && fixture.LandedBaby == null; i++)
             {
                 fixture.Frame();
                 Assert.Equal(rest, segment.Pos.Y);
             }
-            Assert.True(Landed(), "the stork's baby never landed");
+            Assert.True(fixture.LandedBaby != null, "the stork's baby never landed");
         }
         finally
         {

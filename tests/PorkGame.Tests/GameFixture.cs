@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -35,6 +36,12 @@ public sealed class GameFixture : IDisposable
     public bool TitleShown
     {
         get { return Game.FrontMenuAccess != null && Game.FrontMenuAccess.Active() && Game.ScoreMenuAccess.Inactive() && !Game.ActiveGameplay(); }
+    }
+
+    /// <summary>A live baby standing on the caterpillar, or null while none has landed.</summary>
+    public Baby LandedBaby
+    {
+        get { return Baby.babyList.FirstOrDefault(b => !b.Deleted && !b.IsDead() && b.partIndexGround > -1); }
     }
 
     public LevelController Level

@@ -113,7 +113,7 @@ public class HazardTests
         {
             Baby baby = null;
             Assert.True(fixture.WaitFor(() => fixture.Level.PlayingActive()
-                && (baby = Baby.babyList.FirstOrDefault(b => !b.Deleted && !b.IsDead() && b.partIndexGround > -1)) != null, 900),
+                && (baby = fixture.LandedBaby) != null, 900),
                 "the stork's baby never landed");
 
             // As EnemyChainGroup launches a mine, but at the baby.
@@ -170,7 +170,7 @@ public class HazardTests
         fixture.StartGame();
         try
         {
-            Assert.True(fixture.WaitFor(() => Baby.babyList.Any(b => !b.Deleted && !b.IsDead() && b.partIndexGround > -1), 900), "the stork's baby never landed");
+            Assert.True(fixture.WaitFor(() => fixture.LandedBaby != null, 900), "the stork's baby never landed");
             GameObj[] bees = Pool("Bumblebee");
             var liveBefore = bees.Where(b => !b.IsDead() && !b.Deleted).ToList();
             GameType("Bumblebee").GetMethod("Launch").Invoke(null, new object[] { fixture.Level, new Vector2(20, 50), 0f, Vector2.Zero });
