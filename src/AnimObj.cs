@@ -69,7 +69,7 @@ public class AnimObj : FxObj
 
 	public static float				backLayerParallaxSpeed		= 0.9f;
 
-	protected float					animTimePerFrame	= 1.0f/(float)12.0f;
+	protected float					animTimePerFrame	= 1.0f/12.0f;
 									
 	/// <summary>
 	/// Shared by every subclass, so each subclass constructor that reallocates it replaces it for

@@ -296,8 +296,8 @@ public class GameObj
     {
         if (game.MusicPlaying())
         {
-            headBobTimerAll += (float)frameTime.GetStep();
-            headBobTimerState += (float)frameTime.GetStep();
+            headBobTimerAll += frameTime.GetStep();
+            headBobTimerState += frameTime.GetStep();
 
             switch (headBobState)	//- camera Y bobbing
             {

@@ -216,9 +216,9 @@ public static class MathHelp
 		double ang1, ang2;
 		ang1 = VectorToAng(dir1);
 		// Angles below pi are lifted by 2pi so both lie in [pi, 3pi) before subtracting.
-		ang1 = ang1 < (double)Math.PI ? ang1 + (double)MathHelper.TwoPi : ang1;
+		ang1 = ang1 < Math.PI ? ang1 + (double)MathHelper.TwoPi : ang1;
 		ang2 = VectorToAng(dir2);
-		ang2 = ang2 < (double)Math.PI ? ang2 + (double)MathHelper.TwoPi : ang2;
+		ang2 = ang2 < Math.PI ? ang2 + (double)MathHelper.TwoPi : ang2;
 		
 		double angDiff = Math.Abs(ang1 - ang2);
 		// The lift only moves the seam to pi, so a difference past half a turn is taken the short way.

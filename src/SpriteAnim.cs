@@ -151,7 +151,7 @@ public class SpriteAnim
 	{
 		// Random.Next(n) returns 0 to n - 1, so the frame is always in range for a non-empty
 		// animation.
-		this.currentFrameValue = (int)rand.Next(this.sharedData.NumFrames);
+		this.currentFrameValue = rand.Next(this.sharedData.NumFrames);
 	}
 
     /// <summary>

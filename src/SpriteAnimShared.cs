@@ -91,7 +91,7 @@ public class SpriteAnimShared
         int i = 0;
         // Converts the (column, row) start cell into a linear frame number, row-major. For example
         // start (1,1) on a 4-column grid gives 1*4+1 = 5.
-        int startFrameNum = (int)startFrame.Y * (int)(columnEnd) + (int)startFrame.X;
+        int startFrameNum = startFrame.Y * columnEnd + startFrame.X;
         int fullLoopFrames = startFrameNum + numFrames;
 
         // Every instance takes the next block of keys from one static counter, so separate
@@ -99,10 +99,10 @@ public class SpriteAnimShared
         // the frame number.
         dictStartIndex = currentDictIndex;
 
-        for (i = (int)startFrameNum; i < numFrames + startFrameNum; i++)
+        for (i = startFrameNum; i < numFrames + startFrameNum; i++)
         {
             int xIndex = i % columnEnd;            
-            int yIndex = (int)(i / columnEnd);
+            int yIndex = i / columnEnd;
             int x = xIndex * (frameWidth + padding);
             int y = yIndex * (frameHeight + padding);
             // Wraps rows that run past the last grid row back to the top, so a run that starts
