@@ -43,9 +43,8 @@ public static class MathHelp
     /// </summary>
     static public float Decel(float speed, float eTime, float decel)
     {
-		float s = speed;
         float sign = 1;
-        if (s < 0)
+        if (speed < 0)
         {
             sign = -1;
         }
@@ -79,8 +78,7 @@ public static class MathHelp
         Vector2 intersection;
         intersection.X = line1.X + u * (line2.X - line1.X);
         intersection.Y = line1.Y + u * (line2.Y - line1.Y);
-        float distToLine = Vector2.Distance(intersection, point);
-        return distToLine;
+        return Vector2.Distance(intersection, point);
     }
 	
     static public Vector2 GetPointOnLine(Vector2 startPos, Vector2 endPos, float t)
@@ -105,9 +103,8 @@ public static class MathHelp
 	/// </summary>
 	static public Vector2 RandVector2(Random rand, float range)
 	{
-		Vector2 rVec = new Vector2((float)rand.NextDouble() * range - range*0.5f, 
+		return new Vector2((float)rand.NextDouble() * range - range*0.5f, 
 		    (float)rand.NextDouble() * range - range*0.5f);
-		return rVec;
 	}
 	
 	/// <summary>
@@ -246,7 +243,6 @@ public static class MathHelp
 	/// </summary>
 	static public Vector2 ReflectVector(Vector2 incident, Vector2 normal)
 	{
-		Vector2 reflect = incident - 2 * normal * Vector2.Dot(incident, normal);
-		return reflect;
+		return incident - 2 * normal * Vector2.Dot(incident, normal);
 	}
 }
