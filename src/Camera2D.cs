@@ -357,8 +357,8 @@ using Microsoft.Xna.Framework.Media;
 
                     // This is the actual length, not its square, compared directly against the
                     // radius.
-                    float distSqr = shakePos.Length();
-                    if (distSqr > shakeDist)
+                    float dist = shakePos.Length();
+                    if (dist > shakeDist)
                     {
                         //put on edge of shake dist only
                         Vector2 dir = shakePos;
@@ -371,7 +371,7 @@ using Microsoft.Xna.Framework.Media;
                         shakeVel = -shakeSpeed * dir;
                     }
 
-                    oldShakeDist = distSqr;
+                    oldShakeDist = dist;
                 }
                 else
                 {
