@@ -184,13 +184,13 @@ public class DebugDraw
 
     public void DrawCircleInternal(Vector2 start, float radius, Vector3 drawColor, int screen)
     {
-        int numOctants = 16;
-        float angleStep = (float)(2 * Math.PI / (numOctants));
+        int numSegments = 16;
+        float angleStep = (float)(2 * Math.PI / (numSegments));
         // Angle 0 gives (0, radius), so the circle starts directly above the centre in +Y. It is
         // closed with a final segment back to that point, for 16 segments in total.
         Vector2 initPoint = start + new Vector2(radius * (float)Math.Sin(0), radius * (float)Math.Cos(0));
         Vector2 prevPoint = initPoint;
-        for (int i = 1; i < numOctants; i++)
+        for (int i = 1; i < numSegments; i++)
         {
             Vector2 curPoint = start + new Vector2(radius * (float)Math.Sin(angleStep * i), radius * (float)Math.Cos(angleStep * i));
             DrawLineInternal(prevPoint, curPoint, drawColor, screen);
