@@ -75,7 +75,7 @@ public class BEffect
     public Vector3 color = Vector3.One;
     public float angle = 0;
 
-    protected static VertexPositionColorTexture[] cubeVertices = null;
+    protected static VertexPositionColorTexture[] quadVertices = null;
 
     public static VertexDeclaration basicEffectVertexDeclaration = null;
 
@@ -146,18 +146,18 @@ public class BEffect
         InitializeEffect(graphics, Content, newFilePath, worldMatrix, viewMatrix, projectionMatrix);
 
         // Six vertices make two triangles with no index buffer.
-        if (cubeVertices == null)
+        if (quadVertices == null)
         {
-            cubeVertices = new VertexPositionColorTexture[6];
-            for (int i = 0; i < cubeVertices.Length; i++)
+            quadVertices = new VertexPositionColorTexture[6];
+            for (int i = 0; i < quadVertices.Length; i++)
             {
-                cubeVertices[i] = new VertexPositionColorTexture(Vector3.One, Color.White, Vector2.Zero);
+                quadVertices[i] = new VertexPositionColorTexture(Vector3.One, Color.White, Vector2.Zero);
             }
         }
 
         if (vertexBuffer == null)
         {
-            vertexBuffer = new VertexBuffer(graphics.GraphicsDevice, typeof(VertexPositionColorTexture), cubeVertices.Length, BufferUsage.None);
+            vertexBuffer = new VertexBuffer(graphics.GraphicsDevice, typeof(VertexPositionColorTexture), quadVertices.Length, BufferUsage.None);
         }
         // The first fill gives the buffer data before the first Draw.
         SetVerts(Vector2.Zero, 1.0f);
@@ -231,25 +231,25 @@ public class BEffect
         Vector2 t4 = new Vector2( .5f * xDir + .5f,  .5f * yDir + .5f);
 
         // The triangles are v1, v2, v3 and v2, v4, v3.
-        cubeVertices[0].Position = v1;
-        cubeVertices[0].TextureCoordinate = t1;
+        quadVertices[0].Position = v1;
+        quadVertices[0].TextureCoordinate = t1;
 
-        cubeVertices[1].Position = v2;
-        cubeVertices[1].TextureCoordinate = t3;
+        quadVertices[1].Position = v2;
+        quadVertices[1].TextureCoordinate = t3;
 
-        cubeVertices[2].Position = v3;
-        cubeVertices[2].TextureCoordinate = t2;
+        quadVertices[2].Position = v3;
+        quadVertices[2].TextureCoordinate = t2;
 
-        cubeVertices[3].Position = v2;
-        cubeVertices[3].TextureCoordinate = t3;
+        quadVertices[3].Position = v2;
+        quadVertices[3].TextureCoordinate = t3;
 
-        cubeVertices[4].Position = v4;
-        cubeVertices[4].TextureCoordinate = t4;
+        quadVertices[4].Position = v4;
+        quadVertices[4].TextureCoordinate = t4;
 
-        cubeVertices[5].Position = v3;
-        cubeVertices[5].TextureCoordinate = t2;
+        quadVertices[5].Position = v3;
+        quadVertices[5].TextureCoordinate = t2;
 
-        vertexBuffer.SetData<VertexPositionColorTexture>(cubeVertices);
+        vertexBuffer.SetData<VertexPositionColorTexture>(quadVertices);
     }
 
     public void SetSizeToTextureSize()
