@@ -282,14 +282,14 @@ class CloudIntro : Enemy
 
 		currentStateTime += frameTime.GetStep();
 
-		angle += bodySpin * (float)frameTime.GetStep();
+		angle += bodySpin * frameTime.GetStep();
 
 		totalTime += frameTime.GetStep();
 
 		switch (currentState)
 		{
 			case STATES.IDLE:
-				pos		+= vel * (float)frameTime.GetStep();
+				pos		+= vel * frameTime.GetStep();
 
 				if ( insideScreen )
 				{
@@ -305,16 +305,16 @@ class CloudIntro : Enemy
 				break;
 
 			case STATES.DYING:
-				pos		+= vel * (float)frameTime.GetStep();
+				pos		+= vel * frameTime.GetStep();
 				
 				// The pull starts 0.5 seconds after the hit and then decays by suckAcc per second.
 				if ( currentStateTime > suckStartTime )
 				{
-					float stepSize = (float)frameTime.GetStep();
+					float stepSize = frameTime.GetStep();
 
 					suckVel.X	= MathHelp.Decel( suckVel.X, stepSize, suckAcc );
 					suckVel.Y	= MathHelp.Decel( suckVel.Y, stepSize, suckAcc );
-					pos			+= suckVel * (float)frameTime.GetStep();
+					pos			+= suckVel * frameTime.GetStep();
 				}
 
 				// Alpha falls linearly from 1 to 0 over 2.5 seconds; the ratio passes 1 for one
