@@ -57,7 +57,7 @@ public class SunDisc : GameObj
         // Origin at the cell centre, 379 for a 759 cell, so the disc spins about its middle.
         cellWidth = 759;
         cellHeight =  cellWidth;
-        origin = new Vector2((int)(cellWidth/2), (int)(cellHeight /2));
+        origin = new Vector2(cellWidth/2, cellHeight /2);
     }
 
     void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames)
