@@ -25,7 +25,7 @@ public class SignPost : GameObj
     private static SpriteSheet spriteSheet = null;
     private static SpriteAnimShared[] spriteAnimShared = null;
     private static float playSpeed = 1f;
-    private static float animTimePerFrame = 1f / 12f;
+    private static float animTimePerFrame = 1f / animFramesPerSecond;
 
     private static float parallaxSpeed = 1.3f;
 

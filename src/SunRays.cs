@@ -13,7 +13,7 @@ public class SunRays : GameObj
 	private static SpriteAnimShared[]		spriteAnimShared	= null;
 
 	private static float					playSpeed			= 1.0f;
-	private static float					animTimePerFrame	= 1.0f/5.0f;
+	private static float					animTimePerFrame	= 1.0f/animFramesPerSecond;
 
 	const int								animFramesPerSecond	= 5;
 
