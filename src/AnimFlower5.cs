@@ -66,7 +66,7 @@ class AnimFlower5 : AnimFlowerBase
             spriteSheet = new SpriteSheet(content.Load<Texture2D>("textures\\flower_sunflower"));
         }
 
-        InitAnim(0, true, 2, 1, new Point(0, 0), 2, spriteSheet);
+        InitAnim((int)ANIMS.IDLE, true, 2, 1, new Point(0, 0), 2, spriteSheet);
     }
 
     /// <summary>

@@ -81,7 +81,7 @@ namespace Porkerpillar
                 spriteSheet = new SpriteSheet(content.Load<Texture2D>("textures\\smallgrasstrees"));
             }
             // Uses 5 animation frames starting at cell (0, 4) of the shared sheet.
-            InitAnim(0, true, 5, 1, new Point(0, 4), 1, spriteSheet);
+            InitAnim((int)ANIMS.IDLE, true, 5, 1, new Point(0, 4), 1, spriteSheet);
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace Porkerpillar
                 // instance.
                 spriteSheet = new SpriteSheet(content.Load<Texture2D>("textures\\back_trees"));
             }
-            InitAnim(0, true, 1, 1, new Point(0, 0), 1, spriteSheet);
+            InitAnim((int)ANIMS.IDLE, true, 1, 1, new Point(0, 0), 1, spriteSheet);
         }
 
         /// <summary>
