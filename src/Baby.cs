@@ -363,7 +363,7 @@ public class Baby : GameObj
         // The body animation is stored 7 slots after its head animation (HEAD_MAX) and reads from
         // the sprite-sheet row just below the head frame. PlayAnimBaby relies on this same +7
         // offset.
-        InitAnim(newAnimIndex + 7, newLooping, rowEnd, columnEnd, new Point(startFrame.X, startFrame.Y + 1), frames);
+        InitAnim(newAnimIndex + (int)ANIMS.HEAD_MAX, newLooping, rowEnd, columnEnd, new Point(startFrame.X, startFrame.Y + 1), frames);
     }
 
     public override void LoadContent(ContentManager content, PorkGame newGame)
@@ -404,7 +404,7 @@ public class Baby : GameObj
     protected void PlayAnimBaby(int newIndex, float playSpeed)
     {
         base.PlayAnim(newIndex, playSpeed);
-        bodyAnim = anims[newIndex + 7];
+        bodyAnim = anims[newIndex + (int)ANIMS.HEAD_MAX];
         bodyAnim.PlayAnim(playSpeed);
     }
    
