@@ -739,17 +739,17 @@ public class Baby : GameObj
     }
     
     /// <summary>
-    /// The baby at i gets pushed left and the one at kk gets pushed right, and both are set
-    /// rolling, whatever their speeds were.
+    /// The baby at leftIndex gets pushed left and the one at rightIndex gets pushed right, and both
+    /// are set rolling, whatever their speeds were.
     /// </summary>
-    private static void BounceBabies(int i, int kk)
+    private static void BounceBabies(int leftIndex, int rightIndex)
     {
-        babyList[i].vel = new Vector2(-bounceBabySpeedX,
-                babyList[i].vel.Y);
-        babyList[i].CurrentState = Baby.STATES.ROLL;
-        babyList[kk].vel = new Vector2(bounceBabySpeedX,
-                babyList[kk].vel.Y);
-        babyList[kk].CurrentState = Baby.STATES.ROLL;
+        babyList[leftIndex].vel = new Vector2(-bounceBabySpeedX,
+                babyList[leftIndex].vel.Y);
+        babyList[leftIndex].CurrentState = Baby.STATES.ROLL;
+        babyList[rightIndex].vel = new Vector2(bounceBabySpeedX,
+                babyList[rightIndex].vel.Y);
+        babyList[rightIndex].CurrentState = Baby.STATES.ROLL;
     }
     
     public static void UpdateInterBabyCollision()
