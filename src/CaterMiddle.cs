@@ -285,8 +285,8 @@ public class CaterMiddle : CaterPart
         InitAnim((int)ANIMS.IDLE_BLANK, true, rowEnd, columnEnd, new Point(0, 0), 2);
 
         // anims has MAX slots, so a groupCount above 6 would index past it.
-        int maxEnemy = Caterpillar.groupCount;
-        for (int i = 0; i < maxEnemy; i++)
+        int groupCount = Caterpillar.groupCount;
+        for (int i = 0; i < groupCount; i++)
         {
             InitAnim(((int)ANIMS.IDLE1) + i, true, rowEnd, columnEnd, new Point(0, i + 1), 2);
         }
