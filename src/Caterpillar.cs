@@ -567,7 +567,7 @@ public class Caterpillar : GameObj
         int n = 0;
         int sCaterEnd;
         float startHeight;
-        float deltaPos;
+        float endHeight;
         // Four spans cover the legged parts 1, 4, 7, 10 and 13; the parts between each pair are
         // placed on a straight line between their heights, at 1/3 and 2/3.
         for (; n < 4; n++, sCaterStart += partCountInGroup)
@@ -575,7 +575,7 @@ public class Caterpillar : GameObj
             sCaterEnd = sCaterStart + partCountInGroup;
             sCaterBody = sCaterStart;
             startHeight = CaterMiddle.partList[sCaterBody].PosY;
-            deltaPos = CaterMiddle.partList[sCaterEnd].PosY;
+            endHeight = CaterMiddle.partList[sCaterEnd].PosY;
             anyHasTarget = CaterMiddle.partList[sCaterBody].TargetPosChange;
             
             if (CaterMiddle.partList[sCaterEnd].TargetPosChange)
@@ -592,7 +592,7 @@ public class Caterpillar : GameObj
                 float slope = (float)(sCaterBody) / (float)(partCountInGroup);
                 
                 // Get lerping value
-                newHeightResult = MathHelper.Lerp(startHeight, deltaPos, slope);
+                newHeightResult = MathHelper.Lerp(startHeight, endHeight, slope);
 
                 CaterMiddle.partList[sCaterStart + sCaterBody].PosY = (int)newHeightResult;
                 CaterMiddle.partList[sCaterStart + sCaterBody].TargetPosChange = anyHasTarget;
