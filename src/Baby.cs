@@ -909,7 +909,6 @@ public class Baby : GameObj
                     bodyAnim.Draw(batch, bodyPos + partsOffset[1], angle, origin, Scale, drawColor);
                     bodyPos = MathHelp.RoundVector2(this.Pos + headBobPos);
                     currentAnim.Draw(batch, bodyPos + partsOffset[0], angle, origin, Scale, drawColor);
-                    Vector2 testAngVec = new Vector2(100f, 100f);
 
                 }
                 break;

@@ -128,8 +128,6 @@ public class Caterpillar : GameObj
         // Calculate segment length for verlet
         verletSegmentLength = CaterPart.partWidthPlacement / verletSegmentNum;
 
-        Vector2 forceAt = verletAt;
-
         // Go through and set up all of the verlet points
         for (int n = 0; n < verletPoints.Length; n++)
         {
