@@ -316,7 +316,7 @@ class SmallFighter : Enemy
 		switch (currentState)
 		{
 			case STATES.IDLE:
-				vel += acc * (float)frameTime.GetStep();
+				vel += acc * frameTime.GetStep();
 				
 				if ( vel.Length() > maxSpeed )
 				{
@@ -324,9 +324,9 @@ class SmallFighter : Enemy
 					vel = maxSpeed * vel;
 				}
 
-				angle += spinSpeed * (float)frameTime.GetStep();
+				angle += spinSpeed * frameTime.GetStep();
 
-				pos		+= vel  * (float)frameTime.GetStep();
+				pos		+= vel  * frameTime.GetStep();
 
 				gun.Update( frameTime.GetStep(), true );
 
