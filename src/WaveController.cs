@@ -89,6 +89,6 @@ public class WaveController
 
         // Caps difficulty at 10 so the result ranges from 0 to 1.0, for example difficulty 7 gives
         // 0.7. Negative difficulty passes through unchanged.
-        return (float)(((float)difficulty) * 0.1f);
+        return (((float)difficulty) * 0.1f);
     }
 }
