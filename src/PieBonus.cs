@@ -184,11 +184,11 @@ class PieBonus : Enemy
     {
         for (int n = 0; n < 5; n++)
         {
-            SmallChunks.LaunchGroup((game.Rand.Next(8) + animFramesPerSecond), game.LevelControllerAccess, pos + MathHelp.RandVector2(game.Rand, 0.5f * cellWidth), angle, Vector2.Zero, Vector2.One, false);
+            SmallChunks.LaunchGroup((game.Rand.Next(8) + 10), game.LevelControllerAccess, pos + MathHelp.RandVector2(game.Rand, 0.5f * cellWidth), angle, Vector2.Zero, Vector2.One, false);
         }
         for (int n = 0; n < 3; n++)
         {
-            SmallChunks.LaunchGroup((game.Rand.Next(6) + animFramesPerSecond), game.LevelControllerAccess, pos + MathHelp.RandVector2(game.Rand, 0.5f * cellWidth), angle, Vector2.Zero, new Vector2(1, 1), true);
+            SmallChunks.LaunchGroup((game.Rand.Next(6) + 10), game.LevelControllerAccess, pos + MathHelp.RandVector2(game.Rand, 0.5f * cellWidth), angle, Vector2.Zero, new Vector2(1, 1), true);
         }
     }
 
