@@ -118,7 +118,7 @@ public class SmallChunks : ChunksObj
 
         // IDLE rows play at 12 fps; sparks at 16 fps and do not loop, so they run through 16
         // frames once.
-        float animTimePerFrame = 1.0f / 12.0f;
+        float animTimePerFrame = 1.0f / animFramesPerSecond;
         InitAnim(spriteSheet, (int)ANIMS.IDLE, true, 1, 8, new Point(0, 0), 8, animTimePerFrame);
         InitAnim(spriteSheet, (int)ANIMS.IDLE2, true, 2, 8, new Point(0, 1), 8, animTimePerFrame);
         animTimePerFrame = 1.0f / 16.0f;
