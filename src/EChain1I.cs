@@ -46,11 +46,11 @@ public class EChain1I : ChainController
 
     public EChain1I(PorkGame newGame) : base(newGame)
     {
-        int finalCtr = 0;
+        int i = 0;
         launchers = new EnemyChainGroup[2];
         // Each group copies ten values, so both arrays must hold at least ten entries.
-        launchers[finalCtr++] = new EnemyChainGroup(newGame,ref groupbot,bottomAttackPerc);
-        launchers[finalCtr++] = new EnemyChainGroup(newGame,ref grouphigh,highAttackPerc);
+        launchers[i++] = new EnemyChainGroup(newGame,ref groupbot,bottomAttackPerc);
+        launchers[i++] = new EnemyChainGroup(newGame,ref grouphigh,highAttackPerc);
     }
 
     public override void Reset()
