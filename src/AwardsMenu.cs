@@ -388,8 +388,8 @@ public class AwardsMenu : PictureScreenObj
 
 	public void LoadGame(BinaryReader sr)
 	{
-		bool Dummy = false;
-		SaveLoad.ReadString(sr, ref Dummy);
+		bool hitEnd = false;
+		SaveLoad.ReadString(sr, ref hitEnd);
 		// The count comes from the file and must not exceed AWARD_TYPES.MAX. With a smaller count,
 		// the remaining awards keep their current values.
 		int Length = SaveLoad.ReadIntInternational(sr);
