@@ -279,7 +279,7 @@ public class AwardsMenu : PictureScreenObj
 			// tinted offColor.
 			float Alpha = awardsReceived[selectionIndex] ? 1.0f : offAlpha;
 			Color AwardColor = awardsReceived[selectionIndex] ? Color.White : offColor;
-			PlayAnim((int)selectionIndex, playSpeed);
+			PlayAnim(selectionIndex, playSpeed);
 			currentAnim.Draw(batch, Pos, angle, origin, Scale, new Color(
 						AwardColor.R / 255f, AwardColor.G / 255f, AwardColor.B / 255f, Alpha));
 		}
@@ -289,7 +289,7 @@ public class AwardsMenu : PictureScreenObj
 			{
 				float Alpha = awardsReceived[oldIndex] ? 1.0f : offAlpha;
 				Color AwardColor = awardsReceived[oldIndex] ? Color.White : offColor;
-				PlayAnim((int)oldIndex, playSpeed);
+				PlayAnim(oldIndex, playSpeed);
 				currentAnim.Draw(batch, Pos, angle, origin, Scale, new Color(
 							AwardColor.R / 255f, AwardColor.G / 255f, AwardColor.B / 255f,
 							Alpha * (fadeTime - currentImageTime) / fadeTime));
@@ -299,7 +299,7 @@ public class AwardsMenu : PictureScreenObj
 			{
 				float Alpha = awardsReceived[selectionIndex] ? 1.0f : offAlpha;
 				Color AwardColor = awardsReceived[selectionIndex] ? Color.White : offColor;
-				PlayAnim((int)selectionIndex, playSpeed);
+				PlayAnim(selectionIndex, playSpeed);
 				currentAnim.Draw(batch, Pos, angle, origin, Scale, new Color(
 							AwardColor.R / 255f, AwardColor.G / 255f, AwardColor.B / 255f, 
 							Alpha * (currentImageTime / fadeTime)));
@@ -475,7 +475,7 @@ public class AwardsMenu : PictureScreenObj
 				
 			// Relies on CheckForAwards having set newAwardIndex before entering ACTIVE. It is -1
 			// until then.
-			PlayAnim((int)newAwardIndex, playSpeed);
+			PlayAnim(newAwardIndex, playSpeed);
 			scale = new Vector2(frameLerp, frameLerp);
 			TextDrawPos += new Vector2(0.0f, 60.0f * frameLerp);
 			pos = TextDrawPos;
@@ -506,7 +506,7 @@ public class AwardsMenu : PictureScreenObj
 		float alpha = awardsReceived[FrameIndex] ? 1.0f : 0.6f;
 		Color awardColor = awardsReceived[FrameIndex] ? Color.White : offColor;
 		Vector2 awardScale = awardsReceived[FrameIndex] ? TextScaleBig : TextScale;
-		PlayAnim((int)FrameIndex, playSpeed);
+		PlayAnim(FrameIndex, playSpeed);
 		currentAnim.Draw(batch, TextDrawPos, angle, origin, awardScale, new Color(
 							awardColor.R / 255f, awardColor.G / 255f, awardColor.B / 255f,
 							alpha));

@@ -298,7 +298,7 @@ public class FrontMenu : MenuObj
     public bool Active()
     {
         // Every state but INACTIVE counts as active, including the story and waiting states.
-        if ((int)currentState == (int)STATES.INACTIVE)
+        if (currentState == STATES.INACTIVE)
             return false;
         return true;
     }
@@ -351,8 +351,8 @@ public class FrontMenu : MenuObj
          && currentState != STATES.STORY_ENDING
          && currentState != STATES.STORY_GAME_OVER
          && currentState != STATES.STORY_INTRO
-         && (int)currentState != (int)STATES.OPTIONS
-         && (int)currentState != (int)STATES.AWARDS)
+         && currentState != STATES.OPTIONS
+         && currentState != STATES.AWARDS)
         {
             shipTimer += frameTime.GetStepNoMod();
             if (shipTimer > shipLaunchTime)

@@ -1504,7 +1504,7 @@ public class LevelController
                                 checkScoreObj.HittingObj(checkBaby, DamageInfo.damageInfo, checkBaby.PlayerPadIndex);
                                 checkBaby.DoEat();
                                 int newPoints = (int)checkScoreObj.ScoreInt;
-                                PlayerPointsAwarded(checkBaby.PlayerPadIndex, checkScoreObj.Pos, (long)checkScoreObj.PointsAwardedLong, ref newPoints);
+                                PlayerPointsAwarded(checkBaby.PlayerPadIndex, checkScoreObj.Pos, checkScoreObj.PointsAwardedLong, ref newPoints);
                                 break;
                             }
                         }

@@ -983,7 +983,7 @@ public class PorkGame : Microsoft.Xna.Framework.Game
 
         // draw screen
         graphics.GraphicsDevice.Clear(Color.Yellow);
-        renderScreenTexture = renderTarget as Texture2D;
+        renderScreenTexture = renderTarget;
         spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 
 
@@ -998,8 +998,8 @@ public class PorkGame : Microsoft.Xna.Framework.Game
         // The image is centred at native size: with a 1280x800 viewport the offset is (640/2,
         // 400/2) = (320, 200). Abs keeps the offset positive; viewWidth and viewHeight are
         // overwritten above so the target is never scaled.
-        int viewPosX = (int)Math.Abs((targetGraphicsWidth - graphics.GraphicsDevice.Viewport.Width) / 2);
-        int viewPosY = (int)Math.Abs((targetGraphicsHeight - graphics.GraphicsDevice.Viewport.Height) / 2);
+        int viewPosX = Math.Abs((targetGraphicsWidth - graphics.GraphicsDevice.Viewport.Width) / 2);
+        int viewPosY = Math.Abs((targetGraphicsHeight - graphics.GraphicsDevice.Viewport.Height) / 2);
 
         // Point sampling is set again because SpriteBatch.Begin/End can change sampler state, and
         // point sampling keeps pixels sharp.
