@@ -281,7 +281,6 @@ using Microsoft.Xna.Framework;
                         // actually drawn.
                         drawTime += game.FrameTimeAccess.GetStepNoMod();
                         
-                        string titleStr = pauseStr;
                         float lerpedDrawPos = 0.4f;
                         // Slides the title in from lower on screen: at drawTime 0 it sits at 1.4
                         // of viewport height and settles at 0.4 after lerpTime, e.g. 0.2 seconds
@@ -292,7 +291,7 @@ using Microsoft.Xna.Framework;
                         }
                         drawPos = new Vector2(dev.Viewport.X + dev.Viewport.Width * 0.5f,
                              dev.Viewport.Y + dev.Viewport.Height * lerpedDrawPos);
-                        ShadowDrawString(batch, spriteFont, titleStr, drawPos, titleScale, Color.White);
+                        ShadowDrawString(batch, spriteFont, pauseStr, drawPos, titleScale, Color.White);
 
                         drawPos += new Vector2(-50, 50);
                         DrawBackWords(backwordsStr[selectIndex], drawPos, batch, spriteFont);

@@ -175,15 +175,13 @@ public class MovingPictureScreenObj : MenuObj {
 
                 Vector2 curPos = Vector2.Zero;
 
-                string headerUsed = headerStr;
-
                 curPos = new Vector2(
                     graphics.Viewport.X + graphics.Viewport.Width * 0.25f
                , graphics.Viewport.Y + graphics.Viewport.Height * 0.25f);
 
                 // Header one pixel down-right of the quarter-screen point; headerStr is empty
                 // here, so only subclasses that change it show text.
-                ShadowDrawString(batch, spriteFont, headerUsed, curPos + Vector2.One, Vector2.One, Color.White);
+                ShadowDrawString(batch, spriteFont, headerStr, curPos + Vector2.One, Vector2.One, Color.White);
 
                 curPos += new Vector2(-50, 50);
 

@@ -170,13 +170,11 @@ public class PictureScreenObj : MenuObj {
 
                 Vector2 curPos = Vector2.Zero;
 
-                string headerUsed = headerStr;
-
                 curPos = new Vector2(
                     graphics.Viewport.X + graphics.Viewport.Width * 0.25f
                , graphics.Viewport.Y + graphics.Viewport.Height * 0.25f);
 
-                ShadowDrawString(batch, spriteFont, headerUsed, curPos + Vector2.One, Vector2.One, Color.White);
+                ShadowDrawString(batch, spriteFont, headerStr, curPos + Vector2.One, Vector2.One, Color.White);
 
                 curPos += new Vector2(-50, 50);
 
