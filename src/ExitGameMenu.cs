@@ -10,7 +10,7 @@ using Microsoft.Xna.Framework;
         /// <summary>
         /// Title shown above the NO/YES choices while the menu is ACTIVE.
         /// </summary>
-        private const string pauseStr = "Shut down your MediaBall?";
+        private const string titleStr = "Shut down your MediaBall?";
 
         /// <summary>
         /// NO_GAME_EXIT marks that the player picked NO; CancelGameExit reports it until TurnOn,
@@ -291,7 +291,7 @@ using Microsoft.Xna.Framework;
                         }
                         drawPos = new Vector2(dev.Viewport.X + dev.Viewport.Width * 0.5f,
                              dev.Viewport.Y + dev.Viewport.Height * lerpedDrawPos);
-                        ShadowDrawString(batch, spriteFont, pauseStr, drawPos, titleScale, Color.White);
+                        ShadowDrawString(batch, spriteFont, titleStr, drawPos, titleScale, Color.White);
 
                         drawPos += new Vector2(-50, 50);
                         DrawBackWords(backwordsStr[selectIndex], drawPos, batch, spriteFont);
