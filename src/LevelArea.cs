@@ -722,10 +722,10 @@ public class LevelArea
         textPos += new Vector2(0, yInc);
         // A fixed culture keeps digit grouping the same on every machine, e.g. 1234567 with "N0"
         // becomes "1,234,567".
-        string nordic = "en-US"; // or use ru-RU, pt-PT, etc.
-        System.Globalization.CultureInfo nordic_culture = new System.Globalization.CultureInfo(nordic);
+        string cultureName = "en-US"; // or use ru-RU, pt-PT, etc.
+        System.Globalization.CultureInfo scoreCulture = new System.Globalization.CultureInfo(cultureName);
 
-        string drawBestScoreString = scoreInfoBest[i].score.ToString("N0", nordic_culture);
+        string drawBestScoreString = scoreInfoBest[i].score.ToString("N0", scoreCulture);
         drawStr = drawBestScoreString;
         MenuObj.DrawString(batch, game.spriteFont, drawStr, textPos, scoreStrScale, drawColor);
         textPos += new Vector2(0, yInc);
@@ -735,7 +735,7 @@ public class LevelArea
         drawStr = scoreInfoBest[i].shipsLost.ToString();
         MenuObj.DrawString(batch, game.spriteFont, drawStr, textPos, scoreStrScale, drawColor);
         textPos = loc1+extraOffset;
-        string drawCurrentScoreString = scoreInfoCurrent[i].score.ToString("N0", nordic_culture);
+        string drawCurrentScoreString = scoreInfoCurrent[i].score.ToString("N0", scoreCulture);
         strWidth = scoreStrScale.X * game.spriteFont.MeasureString(drawBestScoreString);
         // The Current column starts at least 70 pixels right of Best, further when the best score
         // is wider than 60 scaled pixels, e.g. width 90 moves it 100.
