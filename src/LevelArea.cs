@@ -248,8 +248,8 @@ public class LevelArea
     private static Vector2 scoreStrScaleName = new Vector2(0.45f, 0.55f);
     private static string levelTransStr = "";
     private static string levelBeatStr = "Complete";
-    protected static string levelBestStr1 = "Best";
-    protected static string levelBestStr2 = "Current";
+    protected static string levelBestStr = "Best";
+    protected static string levelCurrentStr = "Current";
     protected static string levelScoreStr = "Score: ";
     protected static string levelShipMaxStr = "Ship Max: ";
     protected static string levelShipsLostStr = "Ships Lost: ";
@@ -717,7 +717,7 @@ public class LevelArea
             extraOffset = new Vector2(-100, 0);
         }
         textPos = loc1+extraOffset;
-        drawStr = levelBestStr1;
+        drawStr = levelBestStr;
         MenuObj.DrawString(batch, game.spriteFont, drawStr, textPos, scoreStrScale, drawColor);
         textPos += new Vector2(0, yInc);
         // A fixed culture keeps digit grouping the same on every machine, e.g. 1234567 with "N0"
@@ -748,7 +748,7 @@ public class LevelArea
             textPos += new Vector2(strWidth.X+10, 0);
         }
         
-        drawStr = levelBestStr2;
+        drawStr = levelCurrentStr;
         MenuObj.DrawString(batch, game.spriteFont, drawStr, textPos, scoreStrScale, drawColor);
         textPos += new Vector2(0, yInc);
 
