@@ -946,18 +946,18 @@ public class LevelArea
     public virtual void DrawGroundReg(SpriteBatch batch)
     {
         bool slowmoNow = game.FrameTimeAccess.slowMoActive;
-        // Back layers are drawn with the tile scale of layer 0 as a shared time scale so all of
+        // Back layers are drawn with the tile scale of layer 0 as a shared scale so all of
         // them stay in step.
-        Vector2 bgTimeScale = groundLayers[0].TileScale;
+        Vector2 bgTileScale = groundLayers[0].TileScale;
         groundColor = new Color(groundRed*groundIntensity, groundGreen * groundIntensity, groundBlue * groundIntensity);
 
         groundLayer.Draw(batch, groundColor);
-        groundLayers[0].Draw(batch, groundColor, bgTimeScale);
+        groundLayers[0].Draw(batch, groundColor, bgTileScale);
         // The sun goes between back layer 0 and the rest so later layers can cover it.
         levelController.SunWholeAccess.Draw(batch);
         for (int i = 1; i < groundLayers.Length; i++)
         {
-            groundLayers[i].Draw(batch, groundColor, bgTimeScale);
+            groundLayers[i].Draw(batch, groundColor, bgTileScale);
         }
 
         if (cloudLayer != null)
