@@ -925,8 +925,8 @@ namespace Porkerpillar
             // Loop through the entries.
             int i = 0;
 
-            Color tempColorA = Color.LightCyan;
-            Color tempColorB = Color.LightGoldenrodYellow;
+            Color scoreColor = Color.LightCyan;
+            Color nameColor = Color.LightGoldenrodYellow;
             Vector2 yPush = new Vector2(0, yPushAdd);
 
             // Null slots are skipped and do not advance the row positions, so a short last page
@@ -954,10 +954,10 @@ namespace Porkerpillar
                         + yPush;
 
                     ShadowDrawString(batch, spriteFont, outStr, scoreDrawPos,
-                        pointScale, tempColorA);
+                        pointScale, scoreColor);
 
                     ShadowDrawString(batch, spriteFont, entry.Gamertag, pos2 + Vector2.One + yPush,
-                        pointScale, tempColorB);
+                        pointScale, nameColor);
                 }
                 i++;
             }
@@ -969,7 +969,7 @@ namespace Porkerpillar
             drawPos.X -= 20;
 
             i = 0;
-            tempColorA = Color.Goldenrod;
+            scoreColor = Color.Goldenrod;
 
             drawPos.Y += pageEntrySpace;
         }
