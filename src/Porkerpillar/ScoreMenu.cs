@@ -903,14 +903,14 @@ namespace Porkerpillar
 
             drawPos.Y += 25.0f;
 
-            Vector2 pos1 = new Vector2(graphicsDevice.Viewport.X + graphicsDevice.Viewport.Width * 0.1f,
+            Vector2 rankPos = new Vector2(graphicsDevice.Viewport.X + graphicsDevice.Viewport.Width * 0.1f,
                 graphicsDevice.Viewport.Y + graphicsDevice.Viewport.Height * 0.2f * extraYOffset);
 
             drawPos = new Vector2(graphicsDevice.Viewport.X + graphicsDevice.Viewport.Width * 0.2f,
                 graphicsDevice.Viewport.Y + graphicsDevice.Viewport.Height * 0.2f * extraYOffset);
             ShadowDrawString(batch, spriteFont, header1, drawPos + Vector2.One, pointScale, Color.White);
 
-            Vector2 pos2 = new Vector2(graphicsDevice.Viewport.X + graphicsDevice.Viewport.Width * 0.55f,
+            Vector2 namePos = new Vector2(graphicsDevice.Viewport.X + graphicsDevice.Viewport.Width * 0.55f,
                 graphicsDevice.Viewport.Y + graphicsDevice.Viewport.Height * 0.2f * extraYOffset);
 
             // Format the number.
@@ -935,15 +935,15 @@ namespace Porkerpillar
             {
                 if (entry != null)
                 {
-                    pos1.Y += pageEntrySpace;
+                    rankPos.Y += pageEntrySpace;
                     drawPos.Y += pageEntrySpace;
-                    pos2.Y += pageEntrySpace;
+                    namePos.Y += pageEntrySpace;
 
                     outStr = "(" + (entry.RankAtLastPageFill).ToString() + ")";
                     Vector2 scale = new Vector2(1);
-                    // Right-aligns the rank text so it ends at pos1, offset 6 pixels down to line
+                    // Right-aligns the rank text so it ends at rankPos, offset 6 pixels down to line
                     // up with the score row.
-                    ShadowDrawString(batch, spriteFont, outStr, pos1 + new Vector2(0, 6) + yPush -
+                    ShadowDrawString(batch, spriteFont, outStr, rankPos + new Vector2(0, 6) + yPush -
                         new Vector2(scale.X * spriteFont.MeasureString(outStr).X, 0),
                         scale, Color.Cyan);
 
@@ -956,7 +956,7 @@ namespace Porkerpillar
                     ShadowDrawString(batch, spriteFont, outStr, scoreDrawPos,
                         pointScale, scoreColor);
 
-                    ShadowDrawString(batch, spriteFont, entry.Gamertag, pos2 + Vector2.One + yPush,
+                    ShadowDrawString(batch, spriteFont, entry.Gamertag, namePos + Vector2.One + yPush,
                         pointScale, nameColor);
                 }
                 i++;
