@@ -493,7 +493,7 @@ public class AwardsMenu : PictureScreenObj
 	{
 		// Pick 0 maps to CHILLED_COMPLETE (8), 1 to NORMAL_COMPLETE and so on. FrameIndex must
 		// stay below MAX.
-		int FrameIndex = pickGameIndex + 8;
+		int FrameIndex = pickGameIndex + (int)AWARD_TYPES.CHILLED_COMPLETE;
 		string Text = headerStr;
 		Vector2 TextScale = new Vector2(1.25f, 1.25f);
 		Vector2 TextScaleBig = new Vector2(1.3f, 1.3f);

@@ -152,7 +152,7 @@ public class LevelArea
                     }
                     if (!hasLost)
                     {
-                        AwardsMenu.awardsReceivedPending[1] = true;
+                        AwardsMenu.awardsReceivedPending[(int)AwardsMenu.AWARD_TYPES.NO_SHIPS_LOST] = true;
                     }
 
                     game.StartTrack("wrap_up_track", false);

@@ -1359,7 +1359,7 @@ public class LevelController
             // Awards of a million points or more in one go flag pending award 7.
             if (pointsAwarded >= 1000000)
             {
-                AwardsMenu.awardsReceivedPending[7] = true;
+                AwardsMenu.awardsReceivedPending[(int)AwardsMenu.AWARD_TYPES.MILL_POINTS_ENEMY] = true;
             }
             PlayerPointsCredited(playerAwardIndex, pointsAwarded, ref newPoints);
             levelArea.scoreInfoCurrent[playerAwardIndex].score += pointsAwarded;
