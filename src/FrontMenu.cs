@@ -161,8 +161,8 @@ public class FrontMenu : MenuObj
         // true centre.
         origin = new Vector2(cellWidth/2, cellHeight/2);
 
-        anims = new SpriteAnim[2];
-        spriteAnimShared = new SpriteAnimShared[2];
+        anims = new SpriteAnim[(int)ANIMS.MAX];
+        spriteAnimShared = new SpriteAnimShared[(int)ANIMS.MAX];
     }
 
     protected void InitAnim(SpriteSheet ssheet, int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, int cWidth, int cHeight, Point startFrame, int frames)

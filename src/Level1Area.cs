@@ -200,7 +200,7 @@ public class Level1Area : LevelArea
         }
 
         // A grid of 5 by 1 tiles, each 640 by 400.
-        groundLayer = new TileGrid(640, 400, 5, 1, Vector2.Zero, groundSheet, graphics);
+        groundLayer = new TileGrid(camWidth, camHeight, 5, 1, Vector2.Zero, groundSheet, graphics);
 
         groundLayers = new TileGrid[4];
 

@@ -196,15 +196,15 @@ public class LevelArea
     protected static float groundIntensity = groundIntensityFull;
     public static void UpdateGroundIntensity()
     {
-        if (PorkGame.ExtraDimBackground == 3)
+        if (PorkGame.ExtraDimBackground == (int)PorkGame.BACKGROUND_DIMNESS.BLACK)
         {
             groundIntensity = groundIntensityBlack;
         }
-        else if (PorkGame.ExtraDimBackground == 2)
+        else if (PorkGame.ExtraDimBackground == (int)PorkGame.BACKGROUND_DIMNESS.LOW)
         {
             groundIntensity = groundIntensityLow;
         }
-        else if (PorkGame.ExtraDimBackground == 1)
+        else if (PorkGame.ExtraDimBackground == (int)PorkGame.BACKGROUND_DIMNESS.NORMAL)
         {
             groundIntensity = groundIntensityNormal;
         }

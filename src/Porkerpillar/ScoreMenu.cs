@@ -841,7 +841,7 @@ namespace Porkerpillar
 
             switch (scoreGroupIndex)
             {
-                case 0:
+                case (int)GAMER_TAG_CATEGORY.LOCAL:
                     {
                         // Fills the shared pageOfEntries array in place. For GLOBAL nothing
                         // refills it, so the previously filled page is drawn again.
