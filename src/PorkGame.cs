@@ -1165,8 +1165,8 @@ public class PorkGame : Microsoft.Xna.Framework.Game
     /// </summary>
     private void LoadGameDataInternal(FileStream fsr)
     {
-        BinaryReader binaryReadWrite = new BinaryReader(fsr);
-        int loadGameVersion = SaveLoad.ReadIntInternational(binaryReadWrite);
+        BinaryReader binaryReader = new BinaryReader(fsr);
+        int loadGameVersion = SaveLoad.ReadIntInternational(binaryReader);
         // Only versions from gameSaveVersionStart to gameSaveVersionEnd are accepted; anything
         // else leaves all settings and scores untouched, so LoadGameData then builds default
         // scores.
@@ -1177,28 +1177,28 @@ public class PorkGame : Microsoft.Xna.Framework.Game
             bool skipSaveNamePurpose = false;
             // Each value is preceded by a label line written only for readability; it is read and
             // discarded.
-            SaveLoad.ReadString(binaryReadWrite, ref skipSaveNamePurpose);
-            PorkGame.SystemCheckFinished = SaveLoad.ReadBoolInternational(binaryReadWrite);
-            SaveLoad.ReadString(binaryReadWrite, ref skipSaveNamePurpose);
-            PorkGame.debugMusicOn = SaveLoad.ReadBoolInternational(binaryReadWrite);
+            SaveLoad.ReadString(binaryReader, ref skipSaveNamePurpose);
+            PorkGame.SystemCheckFinished = SaveLoad.ReadBoolInternational(binaryReader);
+            SaveLoad.ReadString(binaryReader, ref skipSaveNamePurpose);
+            PorkGame.debugMusicOn = SaveLoad.ReadBoolInternational(binaryReader);
             // Music may already be playing from before the load, so it is stopped as soon as the
             // saved setting turns it off.
             if (!PorkGame.debugMusicOn)
             {
                 StopMusic();
             }
-            SaveLoad.ReadString(binaryReadWrite, ref skipSaveNamePurpose);
-            PorkGame.debugSoundOn = SaveLoad.ReadBoolInternational(binaryReadWrite);
-            SaveLoad.ReadString(binaryReadWrite, ref skipSaveNamePurpose);
-            Baby.babyNameIndexStatic = SaveLoad.ReadIntInternational(binaryReadWrite);
-            SaveLoad.ReadString(binaryReadWrite, ref skipSaveNamePurpose);
-            PorkGame.showWarningArrows = SaveLoad.ReadBoolInternational(binaryReadWrite);
-            frontMenu.LoadGame(binaryReadWrite);
-            scoreMenu.LoadGame(binaryReadWrite);
-            levelController.LoadGame(binaryReadWrite);
+            SaveLoad.ReadString(binaryReader, ref skipSaveNamePurpose);
+            PorkGame.debugSoundOn = SaveLoad.ReadBoolInternational(binaryReader);
+            SaveLoad.ReadString(binaryReader, ref skipSaveNamePurpose);
+            Baby.babyNameIndexStatic = SaveLoad.ReadIntInternational(binaryReader);
+            SaveLoad.ReadString(binaryReader, ref skipSaveNamePurpose);
+            PorkGame.showWarningArrows = SaveLoad.ReadBoolInternational(binaryReader);
+            frontMenu.LoadGame(binaryReader);
+            scoreMenu.LoadGame(binaryReader);
+            levelController.LoadGame(binaryReader);
             // The score list is read last because it consumes the rest of the stream as binary
             // data.
-            localScores = new LocalScoreList(binaryReadWrite);
+            localScores = new LocalScoreList(binaryReader);
         }
         else
         {
